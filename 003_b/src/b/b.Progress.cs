@@ -1,0 +1,13 @@
+namespace b
+{
+	public class Progress
+	{
+		/// <summary>
+		/// Uninitialized is the only declared state and is the value every reset assigns.
+		/// </summary>
+		internal enum State
+		{
+			Uninitialized,
+		}
+	}
+}
