@@ -48,7 +48,7 @@ internal partial class Module1
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _getFiberPtrId();
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void _amsg_exit(int p0);
@@ -57,72 +57,72 @@ internal partial class Module1
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void __security_init_cookie();
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+	[System.Runtime.InteropServices.DllImport("kernel32", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void Sleep(uint p0);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowModuleLoadException(string p0, System.Exception p1);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowModuleLoadException(string p0);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void TerminateModule();
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowNestedModuleLoadException(System.Exception p0, System.Exception p1);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void RegisterModuleUninitializer(System.EventHandler p0);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void _cexit();
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _encode_pointer(void* p0);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _decode_pointer(void* p0);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _encoded_null();
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+	[System.Runtime.InteropServices.DllImport("ltkrnu", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void L_MemorySet(void* p0, int p1, uint p2);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int vswprintf_s(char* p0, uint p1, char* p2, sbyte* p3);
 
-	[System.Runtime.InteropServices.DllImport("", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe double modf(double p0, double* p1);
@@ -828,6 +828,88 @@ internal partial class Module1
 
 			xpsDoc.Close();
 		}
+	}
+
+	/// <summary>
+	/// Writes the original document's pages into the collator with the lead document's pages
+	/// placed at pageNumber (1-based) among them; a page number past the original's last page
+	/// puts the lead pages at the end. Stops at the first page that fails and returns its code.
+	/// </summary>
+	internal static unsafe int AddXPSDocument(char* leadDocument, char* origDocument, int pageNumber, System.Windows.Documents.Serialization.SerializerWriterCollator vxpsd)
+	{
+		System.Windows.Xps.Packaging.XpsDocument leadDoc = new System.Windows.Xps.Packaging.XpsDocument(new string(leadDocument), System.IO.FileAccess.Read);
+		System.Windows.Xps.Packaging.XpsDocument origDoc = new System.Windows.Xps.Packaging.XpsDocument(new string(origDocument), System.IO.FileAccess.Read);
+		try {
+			System.Collections.Generic.List<System.Windows.Documents.PageContent> pages = GetPageContents(origDoc);
+			int index = System.Math.Min(System.Math.Max(pageNumber - 1, 0), pages.Count);
+			pages.InsertRange(index, GetPageContents(leadDoc));
+
+			System.Windows.Documents.FixedPage fixedPage = null;
+			foreach (System.Windows.Documents.PageContent pageContent in pages) {
+				int result = GetXpsFixedPage(ref fixedPage, pageContent);
+				if (result == 1) {
+					result = AddXpsFixedPage(fixedPage, vxpsd);
+				}
+				if (result != 1) {
+					return result;
+				}
+			}
+		} finally {
+			leadDoc.Close();
+			origDoc.Close();
+		}
+
+		return 1;
+	}
+
+	/// <summary>
+	/// The pages of every document in the file's sequence, in order.
+	/// </summary>
+	internal static System.Collections.Generic.List<System.Windows.Documents.PageContent> GetPageContents(System.Windows.Xps.Packaging.XpsDocument xpsDoc)
+	{
+		System.Collections.Generic.List<System.Windows.Documents.PageContent> pages = new System.Collections.Generic.List<System.Windows.Documents.PageContent>();
+		foreach (System.Windows.Documents.DocumentReference docRef in xpsDoc.GetFixedDocumentSequence().References) {
+			pages.AddRange(docRef.GetDocument(false).Pages);
+		}
+
+		return pages;
+	}
+
+	/// <summary>
+	/// The fixed page markup that shows the image over the whole page. The page size follows
+	/// SaveXpsPngPage: the image's physical size in 96-DPI units when its DPI is used, otherwise
+	/// one unit per pixel.
+	/// </summary>
+	internal static void WritePageContent(System.Xml.XmlWriter xmlWriter, System.Windows.Xps.Packaging.XpsImage image, int imageWidth, int imageHeight, int xDPI, int yDPI, int bUseImageDPI)
+	{
+		System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
+		double width = imageWidth;
+		double height = imageHeight;
+		if (0 != bUseImageDPI) {
+			width = (imageWidth / (double)xDPI) * 96.0;
+			height = (imageHeight / (double)yDPI) * 96.0;
+		}
+		string w = width.ToString(invariant);
+		string h = height.ToString(invariant);
+
+		xmlWriter.WriteStartElement("FixedPage", "http://schemas.microsoft.com/xps/2005/06");
+		xmlWriter.WriteAttributeString("Width", w);
+		xmlWriter.WriteAttributeString("Height", h);
+		xmlWriter.WriteAttributeString("xml", "lang", null, "und");
+		xmlWriter.WriteStartElement("Path");
+		xmlWriter.WriteAttributeString("Data", "M 0,0 L " + w + ",0 " + w + "," + h + " 0," + h + " Z");
+		xmlWriter.WriteStartElement("Path.Fill");
+		xmlWriter.WriteStartElement("ImageBrush");
+		xmlWriter.WriteAttributeString("ImageSource", image.Uri.ToString());
+		// The image's own size in 96-DPI units, at the DPI the caller gives for it.
+		xmlWriter.WriteAttributeString("Viewbox", "0,0," + (imageWidth * 96.0 / xDPI).ToString(invariant) + "," + (imageHeight * 96.0 / yDPI).ToString(invariant));
+		xmlWriter.WriteAttributeString("ViewboxUnits", "Absolute");
+		xmlWriter.WriteAttributeString("Viewport", "0,0," + w + "," + h);
+		xmlWriter.WriteAttributeString("ViewportUnits", "Absolute");
+		xmlWriter.WriteEndElement();
+		xmlWriter.WriteEndElement();
+		xmlWriter.WriteEndElement();
+		xmlWriter.WriteEndElement();
 	}
 
 	internal static unsafe void MemorySet(char* dest, int c, uint count)

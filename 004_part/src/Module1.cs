@@ -10,53 +10,49 @@ internal partial class Module1 {
 	/// SuppressUnmanagedCodeSecurity skips the runtime's stack-walk permission check on each of
 	/// these native calls.
 	/// </summary>
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
-	public extern static void Sleep(uint p0);
-
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="sin", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public extern static double sin(double p0);
 
-	[DllImport("", SetLastError=true, EntryPoint="", CallingConvention=CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError=true, EntryPoint="labs", CallingConvention=CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public extern static int labs(int p0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), DllImport("kernel32", SetLastError=true), SuppressUnmanagedCodeSecurity]
 	public extern unsafe static int DeleteFileW(char* p0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="wcscpy_s", SetLastError=true), SuppressUnmanagedCodeSecurity]
 	public extern unsafe static int wcscpy_s(char* p0, uint p1, char* p2);
 
-	[DllImport("", SetLastError=true, EntryPoint="", CallingConvention=CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("ltkrnu", SetLastError=true, EntryPoint="L_LocalFree", CallingConvention=CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public extern unsafe static void L_LocalFree(void* p0, int p1, char* p2);
 
-	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("ltkrnu", CallingConvention=CallingConvention.StdCall, EntryPoint="L_LocalAlloc", SetLastError=true), SuppressUnmanagedCodeSecurity]
 	public extern unsafe static void* L_LocalAlloc(uint p0, uint p1, int p2, char* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("ltkrnu", CallingConvention=CallingConvention.StdCall, EntryPoint="L_SaveBitmap", SetLastError=true)]
 	public extern unsafe static int L_SaveBitmap(char* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4, _SAVEFILEOPTION* p5);
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("ltkrnu", CallingConvention=CallingConvention.StdCall, EntryPoint="L_MemoryCopy", SetLastError=true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
 	public extern unsafe static void* L_MemoryCopy(void* p0, void* p1, uint p2);
 
-	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="cos", SetLastError=true), SuppressUnmanagedCodeSecurity]
 	public extern static double cos(double p0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), DllImport("kernel32", SetLastError=true), SuppressUnmanagedCodeSecurity]
 	public extern unsafe static uint GetTempFileNameW(char* p0, char* p1, uint p2, char* p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public extern unsafe static uint GetEnvironmentVariableW(char* p0, char* p1, uint p2);
 
-	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("kernel32", CallingConvention=CallingConvention.StdCall, EntryPoint="DeleteFileA", SetLastError=true), SuppressUnmanagedCodeSecurity]
 	public extern unsafe static int DeleteFileA(sbyte* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("ltkrnu", CallingConvention=CallingConvention.StdCall, EntryPoint="L_SaveBitmapA", SetLastError=true)]
 	public extern unsafe static int L_SaveBitmapA(sbyte* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4, _SAVEFILEOPTIONA* p5);
 
-	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="strcpy_s", SetLastError=true), SuppressUnmanagedCodeSecurity]
 	public extern unsafe static int strcpy_s(sbyte* p0, uint p1, sbyte* p2);
 
 	#region <Module1>::GetTempFileName
@@ -468,7 +464,7 @@ internal partial class Module1 {
 				IntPtr ptr = new IntPtr(pDocXHandle);
 				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
 				docxVariables = (gchandle.Target as DocxVariables);
-				docxVariables.MainPartWriter.WriteStartElement("w:pict");
+				BeginPicture(docxVariables);
 				docxVariables.MainPartWriter.WriteStartElement("v:polyline");
 				array2 = new string[4];
 				array2[0] = "position:absolute;";
@@ -515,7 +511,7 @@ internal partial class Module1 {
 				docxVariables.MainPartWriter.WriteAttributeString("filled", "false");
 				WritePenStyle(docxVariables, pPen);
 				docxVariables.MainPartWriter.WriteEndElement();
-				docxVariables.MainPartWriter.WriteEndElement();
+				EndPicture(docxVariables);
 				result2 = result;
 			}
 		}
@@ -554,7 +550,7 @@ internal partial class Module1 {
 				IntPtr ptr = new IntPtr(pDocXHandle);
 				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
 				docxVariables = (gchandle.Target as DocxVariables);
-				docxVariables.MainPartWriter.WriteStartElement("w:pict");
+				BeginPicture(docxVariables);
 				// A polygon is written as a v:polyline; the fill comes from the filled attribute
 				// and the v:fill element.
 				docxVariables.MainPartWriter.WriteStartElement("v:polyline");
@@ -613,7 +609,7 @@ internal partial class Module1 {
 				WriteBrushStyle(docxVariables, pBrush);
 				WritePenStyle(docxVariables, pPen);
 				docxVariables.MainPartWriter.WriteEndElement();
-				docxVariables.MainPartWriter.WriteEndElement();
+				EndPicture(docxVariables);
 				result2 = result;
 			}
 		}
@@ -700,7 +696,7 @@ internal partial class Module1 {
 			array2[2] = Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pEndPoint + 4)), docxVariables.dFactor, docxVariables.yDpi));
 			array2[3] = "pt";
 			string text = string.Concat(array2);
-			docxVariables.MainPartWriter.WriteStartElement("w:pict");
+			BeginPicture(docxVariables);
 			docxVariables.MainPartWriter.WriteStartElement("v:line");
 			docxVariables.MainPartWriter.WriteAttributeString("style", str);
 			docxVariables.MainPartWriter.WriteAttributeString("from", name);
@@ -722,7 +718,7 @@ internal partial class Module1 {
 			}
 			WritePenStyle(docxVariables, pPen);
 			docxVariables.MainPartWriter.WriteEndElement();
-			docxVariables.MainPartWriter.WriteEndElement();
+			EndPicture(docxVariables);
 		}
 		catch (Exception ex)
 		{
@@ -776,7 +772,7 @@ internal partial class Module1 {
 			array[9] = Convert.ToString(-1);
 			array[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
 			text = string.Concat(array);
-			docxVariables.MainPartWriter.WriteStartElement("w:pict");
+			BeginPicture(docxVariables);
 			docxVariables.MainPartWriter.WriteStartElement("v:rect");
 			docxVariables.MainPartWriter.WriteAttributeString("style", text);
 			if (pPen != null)
@@ -805,7 +801,7 @@ internal partial class Module1 {
 			WriteBrushStyle(docxVariables, pBrush);
 			WritePenStyle(docxVariables, pPen);
 			docxVariables.MainPartWriter.WriteEndElement();
-			docxVariables.MainPartWriter.WriteEndElement();
+			EndPicture(docxVariables);
 		}
 		catch (Exception ex)
 		{
@@ -864,7 +860,7 @@ internal partial class Module1 {
 			array[9] = Convert.ToString(docxVariables.iObjectId);
 			array[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
 			str = string.Concat(array);
-			docxVariables.MainPartWriter.WriteStartElement("w:pict");
+			BeginPicture(docxVariables);
 			docxVariables.MainPartWriter.WriteStartElement("v:arc");
 			docxVariables.MainPartWriter.WriteAttributeString("style", str);
 			// 90 minus the angle turns a counterclockwise angle from 3 o'clock into a clockwise
@@ -890,7 +886,7 @@ internal partial class Module1 {
 			}
 			WritePenStyle(docxVariables, pPen);
 			docxVariables.MainPartWriter.WriteEndElement();
-			docxVariables.MainPartWriter.WriteEndElement();
+			EndPicture(docxVariables);
 		}
 		catch (Exception ex)
 		{
@@ -899,6 +895,212 @@ internal partial class Module1 {
 		}
 		result = num;
 		return result;
+	}
+	#endregion
+
+	#region <Module1>::DocXInteropWriterText
+
+	/// <summary>
+	/// nTextType chooses the writer: 0 inline text in the page's paragraphs (WriteInlineText), 1 a
+	/// text box at pRef (WriteTextBox), 2 a frame at pRef (WriteTextFrame).
+	/// </summary>
+	internal unsafe static int DocXInteropWriterText(void* pDocXHandle, char* pwszText, tagPOINT* pRef, tagLOGFONTA* pFont, tagLOGPEN* pPen, tagLOGBRUSH* pBrush, int* pSpacing, double dX, double dY, double dXOffset, int nBaseLine1, int nBaseLine2, int nTextType) {
+		DocxVariables docxVariables = null;
+		int result;
+		try
+		{
+			if (pwszText == null || pDocXHandle == null)
+			{
+				result = -13;
+			}
+			else
+			{
+				IntPtr ptr = new IntPtr(pDocXHandle);
+				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
+				docxVariables = (gchandle.Target as DocxVariables);
+				if (nTextType == 0)
+				{
+					result = WriteInlineText(docxVariables, pwszText, pFont, pPen, pBrush, pSpacing, dX, dY, dXOffset, nBaseLine1, nBaseLine2);
+				}
+				else if (nTextType == 1)
+				{
+					result = WriteTextBox(docxVariables, pwszText, pRef, pFont, pPen, pBrush, pSpacing);
+				}
+				else
+				{
+					// The frame is a paragraph of its own, so an open one is ended first.
+					EndOpenParagraph(docxVariables);
+					result = WriteTextFrame(docxVariables, pwszText, pRef, pFont, pPen, pBrush, pSpacing, dX, dY, nBaseLine1, nBaseLine2);
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			Exception exception = ex;
+			result = 0;
+		}
+		return result;
+	}
+	#endregion
+
+	#region <Module1>::DocXInteropWriterImage
+
+	/// <summary>
+	/// prcTarget holds left, top, width and height. The 24-bit bitmap is saved as a JPEG to a
+	/// temporary file, added as the image part that WriteInlineImage or WriteFloatingImage
+	/// (bFloating) refers to, and the file is deleted again.
+	/// </summary>
+	internal unsafe static int DocXInteropWriterImage(void* pDocXHandle, _BITMAPHANDLE* pBitmap, tagRECT* prcTarget, int bFloating) {
+		DocxVariables docxVariables = null;
+		char* pwszTempFile = stackalloc char[260];
+		int result;
+		if (pDocXHandle == null || pBitmap == null || prcTarget == null)
+		{
+			return -13;
+		}
+		try
+		{
+			IntPtr ptr = new IntPtr(pDocXHandle);
+			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
+			docxVariables = (gchandle.Target as DocxVariables);
+			fixed (char* pwszTempPath = Path.GetTempPath(), pwszPrefix = "dcx")
+			{
+				if (GetTempFileName(pwszTempPath, pwszPrefix, 0U, pwszTempFile) == 0U)
+				{
+					return 0;
+				}
+			}
+			// 10 is the JPEG format; a quality factor of 2 keeps the most detail.
+			result = L_SaveBitmap(pwszTempFile, pBitmap, 10, 24, 2, null);
+			if (result == 1)
+			{
+				docxVariables.iImageId++;
+				using (FileStream stream = new FileStream(new string(pwszTempFile), FileMode.Open, FileAccess.Read))
+				{
+					docxVariables.Document.MainDocumentPart.AddImagePart(DocumentFormat.OpenXml.Packaging.ImagePartType.Jpeg, "rId" + Convert.ToString(docxVariables.iImageId - 1)).FeedData(stream);
+				}
+				EndOpenParagraph(docxVariables);
+				if (bFloating != 0)
+				{
+					BeginParagraph(docxVariables);
+					docxVariables.MainPartWriter.WriteStartElement("w:r");
+					result = WriteFloatingImage(docxVariables, prcTarget);
+					docxVariables.MainPartWriter.WriteEndElement();
+					EndParagraph(docxVariables);
+				}
+				else
+				{
+					result = WriteInlineImage(docxVariables, prcTarget);
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			Exception exception = ex;
+			result = 0;
+		}
+		finally
+		{
+			DeleteFile(pwszTempFile);
+		}
+		return result;
+	}
+	#endregion
+
+	#region <Module1>::DocXInteropWriterClose
+
+	/// <summary>
+	/// Ends the document: an open paragraph, the final section, w:body and w:document; adds the
+	/// theme part, then saves the package and closes the file. The handle is freed in finally even
+	/// when closing fails, so it must not be used again.
+	/// </summary>
+	internal unsafe static int DocXInteropWriterClose(void* pDocXHandle) {
+		DocxVariables docxVariables = null;
+		int result;
+		if (pDocXHandle == null)
+		{
+			result = -13;
+		}
+		else
+		{
+			IntPtr ptr = new IntPtr(pDocXHandle);
+			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
+			docxVariables = (gchandle.Target as DocxVariables);
+			try
+			{
+				EndOpenParagraph(docxVariables);
+				result = WriteLastPageProperties(docxVariables);
+				docxVariables.MainPartWriter.WriteEndElement();
+				docxVariables.MainPartWriter.WriteEndElement();
+				docxVariables.MainPartWriter.WriteEndDocument();
+				docxVariables.MainPartWriter.Close();
+				DocumentFormat.OpenXml.Packaging.ThemePart themePart = docxVariables.Document.MainDocumentPart.AddNewPart<DocumentFormat.OpenXml.Packaging.ThemePart>();
+				XmlTextWriter themePartWriter = new XmlTextWriter(themePart.GetStream(), System.Text.Encoding.UTF8);
+				themePartWriter.WriteStartDocument(true);
+				themePartWriter.WriteStartElement("a:theme");
+				themePartWriter.WriteAttributeString("xmlns:a", "http://schemas.openxmlformats.org/drawingml/2006/main");
+				themePartWriter.WriteAttributeString("name", "Office Theme");
+				if (InitializeThemePart(themePartWriter) != 1)
+				{
+					result = 0;
+				}
+				themePartWriter.WriteEndElement();
+				themePartWriter.WriteEndDocument();
+				themePartWriter.Close();
+				docxVariables.Document.Close();
+				docxVariables.DocXFileStream.Close();
+			}
+			catch (Exception ex)
+			{
+				Exception exception = ex;
+				result = 0;
+			}
+			finally
+			{
+				gchandle.Free();
+			}
+		}
+		return result;
+	}
+	#endregion
+
+	#region <Module1>::BeginPicture
+
+	/// <summary>
+	/// A VML picture sits in a run: inside the paragraph that inline text left open, or else in a
+	/// paragraph of its own. EndPicture closes what this opened while the flag is unchanged.
+	/// </summary>
+	internal static void BeginPicture(DocxVariables DocXVar) {
+		if (DocXVar.bParagraphOpened == 0)
+		{
+			BeginParagraph(DocXVar);
+		}
+		DocXVar.MainPartWriter.WriteStartElement("w:r");
+		DocXVar.MainPartWriter.WriteStartElement("w:pict");
+	}
+
+	internal static void EndPicture(DocxVariables DocXVar) {
+		DocXVar.MainPartWriter.WriteEndElement();
+		DocXVar.MainPartWriter.WriteEndElement();
+		if (DocXVar.bParagraphOpened == 0)
+		{
+			EndParagraph(DocXVar);
+		}
+	}
+	#endregion
+
+	#region <Module1>::EndOpenParagraph
+
+	/// <summary>
+	/// Ends the paragraph that inline text left open, so the next text opens a new one.
+	/// </summary>
+	internal static void EndOpenParagraph(DocxVariables DocXVar) {
+		if (DocXVar.bParagraphOpened != 0)
+		{
+			EndParagraph(DocXVar);
+			DocXVar.bParagraphOpened = 0;
+			DocXVar.b1stParagraph = 0;
+		}
 	}
 	#endregion
 
@@ -1096,7 +1298,7 @@ internal partial class Module1 {
 				// no fill or stroke.
 				array[7] = ";mso-wrap-style:none";
 				name = string.Concat(array);
-				DocXVar.MainPartWriter.WriteStartElement("w:pict");
+				BeginPicture(DocXVar);
 				DocXVar.MainPartWriter.WriteStartElement("v:shape");
 				DocXVar.MainPartWriter.WriteAttributeString("style", name);
 				DocXVar.MainPartWriter.WriteAttributeString("filled", "f");
@@ -1105,13 +1307,19 @@ internal partial class Module1 {
 				DocXVar.MainPartWriter.WriteAttributeString("style", "mso-fit-shape-to-text:t");
 				DocXVar.MainPartWriter.WriteAttributeString("inset", "0pt,0pt,0pt,0pt");
 				DocXVar.MainPartWriter.WriteStartElement("w:txbxContent");
-				// Passing baselines 0 and 0 keeps WriteInlineText from switching paragraphs for
-				// this single run.
+				// Passing baselines 0 and 0, with the first-paragraph flag held set, keeps
+				// WriteInlineText from opening or switching paragraphs for this single run, which
+				// goes in the text box's own paragraph.
+				BeginParagraph(DocXVar);
+				int b1stParagraph = DocXVar.b1stParagraph;
+				DocXVar.b1stParagraph = 1;
 				WriteInlineText(DocXVar, pwszText, pFont, pPen, pBrush, pSpacing, 0.0, 0.0, 0.0, 0, 0);
+				DocXVar.b1stParagraph = b1stParagraph;
+				EndParagraph(DocXVar);
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteEndElement();
-				DocXVar.MainPartWriter.WriteEndElement();
+				EndPicture(DocXVar);
 				result2 = result;
 			}
 		}
@@ -1138,7 +1346,6 @@ internal partial class Module1 {
 			{
 				BeginParagraph(DocXVar);
 				SetParagraphProp(DocXVar, dX, dY, 0.0, nBaseLine1, nBaseLine2, pFont, 1, 0);
-				DocXVar.MainPartWriter.WriteStartElement("w:pPr");
 				DocXVar.MainPartWriter.WriteStartElement("w:framePr");
 				DocXVar.MainPartWriter.WriteAttributeString("w:hRule", "auto");
 				// The frame is anchored to the page at pRef, converted to twips, so it ignores the
@@ -1271,10 +1478,15 @@ internal partial class Module1 {
 		{
 			DocXVar.MainPartWriter.WriteAttributeString("w:before", "0");
 		}
-		DocXVar.MainPartWriter.WriteAttributeString("w:lineRule", "single");
-		DocXVar.MainPartWriter.WriteAttributeString("w:line", "");
+		// Single line spacing is 240 (a line's 240ths) with the auto rule.
+		DocXVar.MainPartWriter.WriteAttributeString("w:lineRule", "auto");
+		DocXVar.MainPartWriter.WriteAttributeString("w:line", "240");
 		DocXVar.MainPartWriter.WriteEndElement();
-		DocXVar.MainPartWriter.WriteEndElement();
+		// A frame's w:framePr goes into this w:pPr, which WriteTextFrame then ends.
+		if (bFrameText == 0)
+		{
+			DocXVar.MainPartWriter.WriteEndElement();
+		}
 		int result = 1;
 		return result;
 	}
@@ -1644,6 +1856,64 @@ internal partial class Module1 {
 	}
 	#endregion
 
+	#region <Module1>::WriteHatchStyle
+
+	/// <summary>
+	/// A hatched fill is a pattern image: an 8x8 bitmap of the hatch whose black pixels take the
+	/// fill colour. Styles 0 to 5 are horizontal, vertical, forward diagonal, backward diagonal,
+	/// cross and diagonal cross; any other falls back to 0, as GetHatchId does. Each style's
+	/// bitmap is added to the package once, and its image id kept in arrHatchIds.
+	/// </summary>
+	internal unsafe static int WriteHatchStyle(DocxVariables DocXVar, tagLOGBRUSH* pBrush) {
+		uint uHatch = (uint)(*(int*)((byte*)pBrush + 8));
+		if (uHatch > 5U)
+		{
+			uHatch = 0U;
+		}
+		if (GetHatchId(DocXVar, uHatch) == 0U)
+		{
+			MemoryStream stream = new MemoryStream();
+			BinaryWriter bitmap = new BinaryWriter(stream);
+			// A 24-bit BMP: file header, info header, then the rows from the bottom up.
+			bitmap.Write((byte)'B');
+			bitmap.Write((byte)'M');
+			bitmap.Write(54 + 8 * 24);
+			bitmap.Write(0);
+			bitmap.Write(54);
+			bitmap.Write(40);
+			bitmap.Write(8);
+			bitmap.Write(8);
+			bitmap.Write((short)1);
+			bitmap.Write((short)24);
+			bitmap.Write(0);
+			bitmap.Write(8 * 24);
+			bitmap.Write(2835);
+			bitmap.Write(2835);
+			bitmap.Write(0);
+			bitmap.Write(0);
+			for (int y = 7; y >= 0; y--)
+			{
+				for (int x = 0; x < 8; x++)
+				{
+					bool[] lines = { y == 0, x == 0, x == y, x + y == 7, x == 0 || y == 0, x == y || x + y == 7 };
+					byte value = lines[uHatch] ? (byte)0 : (byte)255;
+					bitmap.Write(value);
+					bitmap.Write(value);
+					bitmap.Write(value);
+				}
+			}
+			bitmap.Flush();
+			stream.Position = 0;
+			DocXVar.iImageId++;
+			DocXVar.Document.MainDocumentPart.AddImagePart(DocumentFormat.OpenXml.Packaging.ImagePartType.Bmp, "rId" + Convert.ToString(DocXVar.iImageId - 1)).FeedData(stream);
+			DocXVar.arrHatchIds[uHatch] = DocXVar.iImageId;
+		}
+		DocXVar.MainPartWriter.WriteAttributeString("o:title", "hatch" + Convert.ToString(uHatch));
+		DocXVar.MainPartWriter.WriteAttributeString("r:id", "rId" + Convert.ToString(GetHatchId(DocXVar, uHatch) - 1U));
+		return 1;
+	}
+	#endregion
+
 	#region <Module1>::WriteEllipse
 
 	internal unsafe static int WriteEllipse(DocxVariables DocXVar, tagPOINT* pCenter, uint uXRadius, uint uYRadius, tagLOGPEN* pPen, tagLOGBRUSH* pBrush) {
@@ -1678,7 +1948,7 @@ internal partial class Module1 {
 				array[9] = Convert.ToString(DocXVar.iObjectId);
 				array[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
 				string text = string.Concat(array);
-				DocXVar.MainPartWriter.WriteStartElement("w:pict");
+				BeginPicture(DocXVar);
 				DocXVar.MainPartWriter.WriteStartElement("v:oval");
 				DocXVar.MainPartWriter.WriteAttributeString("style", text);
 				if (pPen != null)
@@ -1707,7 +1977,7 @@ internal partial class Module1 {
 				WriteBrushStyle(DocXVar, pBrush);
 				WritePenStyle(DocXVar, pPen);
 				DocXVar.MainPartWriter.WriteEndElement();
-				DocXVar.MainPartWriter.WriteEndElement();
+				EndPicture(DocXVar);
 			}
 		}
 		catch (Exception ex)
