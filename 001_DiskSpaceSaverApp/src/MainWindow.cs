@@ -18,6 +18,8 @@ namespace DiskSpaceSaverApp {
 				MinHeight = 600;
 			}
 			Title = Properties.Resources.ProductName;
+			// The session's freed space goes into the history on the way out.
+			Closing += (sender, e) => mainControl.Save();
 		}
 	}
 }

@@ -46,6 +46,7 @@ namespace DSS
             this.tabContent.Children.Add(_itemOverview);
 
             _dssMainControl = this;
+            AdjustControlsByVersion();
 
             // KeepAlive keeps this instance alive when navigating to the settings page. Returning
             // then restores the same tabs and state instead of building a new page.

@@ -6,11 +6,6 @@ using Microsoft.Win32;
 
 using BELVIVEL.Pipeline;
 using BELVIVEL.Common;
-using BELVIVEL.Entities;
-
-using DSS_Analyze;
-using DSS_Settings;
-using DSS_Database;
 
 namespace DSS
 {
@@ -52,6 +47,7 @@ namespace DSS
         public MainUI()
         {
             InitializeComponent();
+            navigaationFrame.Navigate(new MainControl());
         }
         #endregion
 

@@ -1047,7 +1047,7 @@ internal partial class Module1 {
 				themePartWriter.WriteEndElement();
 				themePartWriter.WriteEndDocument();
 				themePartWriter.Close();
-				docxVariables.Document.Close();
+				docxVariables.Document.Dispose();
 				docxVariables.DocXFileStream.Close();
 			}
 			catch (Exception ex)

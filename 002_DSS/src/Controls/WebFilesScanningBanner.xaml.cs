@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using BELVIVEL.Controls;
-using BELVIVEL.Settings;
-using BELVIVEL.Helpers;
-using BELVIVEL.Globals;
 using DSS.ViewModel;
 
 namespace DSS.Controls

@@ -47,6 +47,15 @@ namespace DSS.Utilities
         private DSSDBHelper()
         {}
 
+        /// <summary>
+        /// The tables, made on first open. The declared types read back as the casts below need:
+        /// DATETIME as DateTime, INTEGER as Int64 and INT as Int32.
+        /// </summary>
+        private const string Schema =
+            "CREATE TABLE IF NOT EXISTS HistoryTable (HistoryItemDateTime DATETIME, LFSize INTEGER, DFSize INTEGER, JFSize INTEGER, WFSize INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS LFScanTargetTable (Name TEXT, FullPath TEXT, Description TEXT, TargetType INT, IsSelected INT);" +
+            "CREATE TABLE IF NOT EXISTS DFScanTargetTable (Name TEXT, FullPath TEXT, Description TEXT, TargetType INT, IsSelected INT);";
+
         private SQLiteConnection _conn;
         /// <summary>
         /// Opens the connection on first read. Assignments are ignored.
@@ -80,6 +89,7 @@ namespace DSS.Utilities
                     if (_conn != null)
                     {
                         _conn.Open();
+                        new SQLiteCommand(Schema, _conn).ExecuteNonQuery();
                         return true;
                     }
                     else

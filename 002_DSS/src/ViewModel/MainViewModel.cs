@@ -197,7 +197,7 @@ namespace DSS.ViewModel
         public void StopScan()
         {
             this._tasks[this.CurrentTaskIndex].StopScan();
-            this._timer.Close();
+            this._timer.Stop();
         }
 
         /// <summary>
@@ -426,8 +426,8 @@ namespace DSS.ViewModel
 
         /// <summary>
         /// "SpaceSavedChanged" is a notification name raised by DBHistoryItem, not a property name.
-        /// Each such notification appends the current record to the loaded history and adds its
-        /// amount to the running total.
+        /// Each such notification puts the current record in the loaded history, once, and the
+        /// total becomes the history's, this session's record included.
         /// </summary>
         void CurrentHistory_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -436,9 +436,12 @@ namespace DSS.ViewModel
                 // HistoryInfoCollection stays null until the history timer has fired. Until then,
                 // only the total is updated.
                 if (HistoryInfoCollection != null)
+                {
                     HistoryInfoCollection.AddHistoryItem(CurrentHistory);
-
-                SpaceSaved += CurrentHistory.GetSpaceSaved();
+                    SpaceSaved = HistoryInfoCollection.GetSpaceSaved();
+                }
+                else
+                    SpaceSaved = CurrentHistory.GetSpaceSaved();
             }
         }
 
@@ -468,8 +471,8 @@ namespace DSS.ViewModel
         }
 
         /// <summary>
-        /// This runs on a timer thread, not the UI thread. The timer closes itself once progress
-        /// reaches 100.
+        /// This runs on a timer thread, not the UI thread. The timer stops itself once progress
+        /// reaches 100, and the next scan starts it again.
         /// </summary>
         void OnTimer(object sender, System.Timers.ElapsedEventArgs e)
         {
@@ -479,7 +482,7 @@ namespace DSS.ViewModel
             }
             else
             {
-                (sender as System.Timers.Timer).Close();
+                (sender as System.Timers.Timer).Stop();
             }
         }
 
