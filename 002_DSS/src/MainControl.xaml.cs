@@ -54,7 +54,8 @@ namespace DSS
         }
 
         /// <summary>
-        /// Scan history is saved when this object is finalized, not when the window closes.
+        /// Scan history is saved when this object is finalized, unless Save already ran on the way
+        /// out.
         /// </summary>
         ~MainControl()
         {
@@ -311,6 +312,7 @@ namespace DSS
         public void Save()
         {
             MainViewModel.MainVM.SaveHistory();
+            GC.SuppressFinalize(this);
         }
 
         public void SetWizardBar(BELVIVEL.Controls.BUTTONS buttons)

@@ -85,7 +85,6 @@ namespace DSS.Controls
             {
                 FileScanTask task = (FileScanTask)section.Task;
                 task.RemoveSelected(MainViewModel.MainVM.CurrentHistory);
-                section.ScanResultSummary = task.ScanResultSummary;
             }
         }
 

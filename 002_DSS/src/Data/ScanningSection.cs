@@ -6,7 +6,7 @@ namespace DSS.Data
     /// <summary>
     /// One task's row on the Overview pages: its check box, texts, state and result.
     /// </summary>
-    public class ScanningSection : INotifyPropertyChanged
+    class ScanningSection : INotifyPropertyChanged
     {
         bool _isChecked;
         UserTaskState _state;
@@ -37,7 +37,10 @@ namespace DSS.Data
         public string SectionName { get; set; }
         public string SectionDescription { get; set; }
         public string SectionProgressDescription { get; set; }
-        internal IUserTask Task { get; set; }
+        /// <summary>
+        /// The task that ran for this section; its summary tells what it found.
+        /// </summary>
+        public IUserTask Task { get; set; }
 
         public UserTaskState State
         {
@@ -91,7 +94,7 @@ namespace DSS.Data
     /// <summary>
     /// The sections offered together on the start page, with their select-all check box.
     /// </summary>
-    public class ScanOptionsGroup : INotifyPropertyChanged
+    class ScanOptionsGroup : INotifyPropertyChanged
     {
         bool _isSelected;
         bool _canScanNow = true;
