@@ -65,15 +65,21 @@ namespace DSS.Controls
         }
 
         /// <summary>
-        /// Raised when a scan starts here and, on the page's thread, when the task reports its
-        /// end: the tab then shows the page that fits.
+        /// Raised when a scan starts here and, on the page's thread, when that scan reports its
+        /// end: the tab then shows the page that fits. An Overview scan's end leaves the tab as it is.
         /// </summary>
         public event Action PageChanged;
 
         internal void Watch(FileScanTask task)
         {
             DataContext = task;
-            task.TaskEvent += (sender, e) => Dispatcher.BeginInvoke(new Action(OnPageChanged));
+            task.TaskEvent += (sender, e) =>
+            {
+                if (task.TaskScanMode == ScanMode.Individule)
+                {
+                    Dispatcher.BeginInvoke(new Action(OnPageChanged));
+                }
+            };
         }
 
         void OnPageChanged()

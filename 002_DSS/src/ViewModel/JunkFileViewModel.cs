@@ -39,7 +39,7 @@ namespace DSS.ViewModel
         }
 
         /// <summary>
-        /// The Overview's junk section visibility, which the junk page follows.
+        /// The Overview's junk section visibility, which MainViewModel keeps in step.
         /// </summary>
         public Visibility SectionVisibility
         {
