@@ -46,7 +46,10 @@ namespace DSS
             this.tabContent.Children.Add(_itemOverview);
 
             _dssMainControl = this;
-            AdjustControlsByVersion();
+            // The Overview shown at start is the selection, and its page sets the wizard bar.
+            _selectedTabItem = this.buttonOverview;
+            this.buttonOverview.IsChecked = true;
+            _itemOverview.SwitchPage();
 
             // KeepAlive keeps this instance alive when navigating to the settings page. Returning
             // then restores the same tabs and state instead of building a new page.

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using BELVIVEL.Controls;
 using DSS.Data;
 using DSS.ViewModel;
 
@@ -48,6 +49,10 @@ namespace DSS.Controls
             if (MainControl.DssMainControl != null)
             {
                 MainControl.DssMainControl.SetTabToggleButtonStatus("Overview", state != MainViewModel.OverviewState.Scanning);
+                if (state == MainViewModel.OverviewState.ScanDone)
+                {
+                    MainControl.DssMainControl.SetWizardBar(BUTTONS.BUTTON_HELP | BUTTONS.BUTTON_BACK | BUTTONS.BUTTON_DONE);
+                }
             }
             bool startScan = state == MainViewModel.OverviewState.Scanning && _shownState != state;
             _shownState = state;

@@ -13,6 +13,7 @@ namespace DSS.Controls
         public WebFilesScanningBanner()
         {
             InitializeComponent();
+            DataContext = WebFilesViewModel.WebFilesVM;
         }
 
         /// <summary>
