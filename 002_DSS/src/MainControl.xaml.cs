@@ -50,6 +50,8 @@ namespace DSS
             _selectedTabItem = this.buttonOverview;
             this.buttonOverview.IsChecked = true;
             _itemOverview.SwitchPage();
+            // Without a Save on the way out, the history is saved on the UI thread as the program ends.
+            this.Dispatcher.ShutdownStarted += OnDispatcherShutdownStarted;
 
             // KeepAlive keeps this instance alive when navigating to the settings page. Returning
             // then restores the same tabs and state instead of building a new page.
@@ -58,9 +60,14 @@ namespace DSS
 
         /// <summary>
         /// Scan history is saved when this object is finalized, unless Save already ran on the way
-        /// out.
+        /// out or at shutdown.
         /// </summary>
         ~MainControl()
+        {
+            Save();
+        }
+
+        void OnDispatcherShutdownStarted(object sender, EventArgs e)
         {
             Save();
         }
@@ -314,6 +321,7 @@ namespace DSS
         #region implement methods
         public void Save()
         {
+            this.Dispatcher.ShutdownStarted -= OnDispatcherShutdownStarted;
             MainViewModel.MainVM.SaveHistory();
             GC.SuppressFinalize(this);
         }

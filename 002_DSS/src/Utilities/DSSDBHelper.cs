@@ -88,8 +88,19 @@ namespace DSS.Utilities
                     _conn = new SQLiteConnection(connectionString);
                     if (_conn != null)
                     {
-                        _conn.Open();
-                        new SQLiteCommand(Schema, _conn).ExecuteNonQuery();
+                        try
+                        {
+                            _conn.Open();
+                            using SQLiteCommand cmdSchema = new SQLiteCommand(Schema, _conn);
+                            cmdSchema.ExecuteNonQuery();
+                        }
+                        catch (Exception)
+                        {
+                            // A failed open leaves no connection behind, so the next call tries again.
+                            _conn.Dispose();
+                            _conn = null;
+                            throw;
+                        }
                         return true;
                     }
                     else
@@ -127,9 +138,9 @@ namespace DSS.Utilities
             {
                 lstHistory = new List<DBHistoryItem>();
             }
-            SQLiteCommand cmd = new SQLiteCommand("Select HistoryItemDateTime,LFSize,DFSize,JFSize,WFSize from HistoryTable", DBConn);
+            using SQLiteCommand cmd = new SQLiteCommand("Select HistoryItemDateTime,LFSize,DFSize,JFSize,WFSize from HistoryTable", DBConn);
             DataTable data = new DataTable();
-            SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd);
+            using SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd);
             adapter.Fill(data);
             int rowCount = data.Rows.Count;
             DataRowCollection rows = data.Rows;
@@ -153,7 +164,7 @@ namespace DSS.Utilities
         }
         public void InsertRecord(DBHistoryItem item)                //插入新记录
         {
-            SQLiteCommand cmdInsert = DBConn.CreateCommand();
+            using SQLiteCommand cmdInsert = DBConn.CreateCommand();
             // The "s" format (yyyy-MM-ddTHH:mm:ss) stores the timestamp in a sortable form that
             // LoadDB reads back as DateTime.
             cmdInsert.CommandText = string.Format("INSERT INTO HistoryTable (HistoryItemDateTime,LFSize,DFSize,JFSize,WFSize) VALUES('{0:G}', '{1:G}', '{2:G}','{3:G}','{4:G}')",
@@ -199,7 +210,7 @@ namespace DSS.Utilities
                     bSelected = 1;
                 else
                     bSelected = 0;
-                SQLiteCommand cmdUpdate = DBConn.CreateCommand();
+                using SQLiteCommand cmdUpdate = DBConn.CreateCommand();
                 switch (tableType)
                 {
                     case (int)TaskType.LargeFileTask:
@@ -243,12 +254,12 @@ namespace DSS.Utilities
             // value is bound below.
             String strSQL = "Select Name,FullPath,Description,TargetType,IsSelected from " + tableName;
             strSQL += " Where TargetType = @TargetType";
-            SQLiteCommand cmd = new SQLiteCommand(strSQL, DBConn);
+            using SQLiteCommand cmd = new SQLiteCommand(strSQL, DBConn);
 
             cmd.Parameters.Add("@TargetType", System.Data.DbType.Int32);
             cmd.Parameters["@TargetType"].Value = targetType;
             DataTable data = new DataTable();
-            SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd);
+            using SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd);
             adapter.Fill(data);
             int rowCount = data.Rows.Count;
             DataRowCollection rows = data.Rows;
@@ -278,7 +289,7 @@ namespace DSS.Utilities
         }
         public void AddTarget(int tableType,ScanTarget target)                                                //add Target
         {
-            SQLiteCommand cmdInsert = DBConn.CreateCommand();
+            using SQLiteCommand cmdInsert = DBConn.CreateCommand();
 
             String name = target.Name;
             String fullPath = target.FullPath;
@@ -319,7 +330,7 @@ namespace DSS.Utilities
         /// </summary>
         public void RemoveTarget(int tableType,ScanTarget target)                                  //remove Target
         {
-            SQLiteCommand cmdDelete = DBConn.CreateCommand();
+            using SQLiteCommand cmdDelete = DBConn.CreateCommand();
             switch (tableType)
             {
                 case (int)TaskType.LargeFileTask:
