@@ -18,6 +18,7 @@ public class AppendXpsPage
     public unsafe static char * m_targetDocument;
     public unsafe static char * m_leadDocument;
     public unsafe static char * m_sourceDocument;
+    public static bool m_succeeded;
 
     [STAThread]
     public unsafe static void Run()
@@ -27,6 +28,7 @@ public class AppendXpsPage
         XpsDocument           xpsDocument  = null;
         Package package        = null;
 
+        m_succeeded = false;
         try
         {
             // The target is deleted up front, so a failed run leaves no target file.
@@ -38,20 +40,28 @@ public class AppendXpsPage
             ListOfDocNames.Add(new string(m_sourceDocument));
             ListOfDocNames.Add(new string(m_leadDocument));
             package = Package.Open(new string(m_targetDocument), FileMode.Create);
-            xpsDocument = new XpsDocument(package);
-            seqNew = new FixedDocumentSequence();
-            // List order sets page order in the result.
-            foreach (string strTitle in ListOfDocNames)
+            try
             {
-                Module1.AddXPSDocuments(strTitle, seqNew);
-            }
+                xpsDocument = new XpsDocument(package);
+                seqNew = new FixedDocumentSequence();
+                // List order sets page order in the result.
+                foreach (string strTitle in ListOfDocNames)
+                {
+                    Module1.AddXPSDocuments(strTitle, seqNew);
+                }
 
-            // Writing the whole sequence at once serializes every referenced document into the new
-            // package.
-            XpsDocumentWriter xpsWriter = XpsDocument.CreateXpsDocumentWriter(xpsDocument);
-            xpsWriter.Write(seqNew);
-            xpsDocument.Close();
-            package.Close();
+                // Writing the whole sequence at once serializes every referenced document into the new
+                // package.
+                XpsDocumentWriter xpsWriter = XpsDocument.CreateXpsDocumentWriter(xpsDocument);
+                xpsWriter.Write(seqNew);
+                xpsDocument.Close();
+            }
+            finally
+            {
+                // The target is closed even when the merge fails, so it is not left open.
+                package.Close();
+            }
+            m_succeeded = true;
         }//try
         catch (System.Exception)
         {

@@ -19,6 +19,7 @@ public class CreateXPSpages
     public unsafe static char * m_leadDocument;
     public unsafe static char * m_origDocument;
     public static int m_pageNumber;
+    public static bool m_succeeded;
 
     [STAThread]
     public unsafe static void Run()
@@ -27,28 +28,38 @@ public class CreateXPSpages
         XpsDocument xpsDocument     = null;
         XpsDocumentWriter xpsWriter = null;
         SerializerWriterCollator collator = null;
+        int result = 0;
 
+        m_succeeded = false;
         try
         {
             //Create the target file
             package = Package.Open( new string( m_targetDocument), FileMode.Create, FileAccess.ReadWrite );
 
-            xpsDocument = new XpsDocument( package );
-            xpsWriter = System.Windows.Xps.Packaging.XpsDocument.CreateXpsDocumentWriter(xpsDocument);
+            try
+            {
+                xpsDocument = new XpsDocument( package );
+                xpsWriter = System.Windows.Xps.Packaging.XpsDocument.CreateXpsDocumentWriter(xpsDocument);
 
-            // Get the DocumentCollator
-            collator = (SerializerWriterCollator)xpsWriter.CreateVisualsCollator();
-            // Every visual written between BeginBatchWrite and EndBatchWrite goes into the same
-            // target document, so EndBatchWrite must run before the document is closed.
-            collator.BeginBatchWrite();
+                // Get the DocumentCollator
+                collator = (SerializerWriterCollator)xpsWriter.CreateVisualsCollator();
+                // Every visual written between BeginBatchWrite and EndBatchWrite goes into the same
+                // target document, so EndBatchWrite must run before the document is closed.
+                collator.BeginBatchWrite();
 
-            //Append the lead and original document pages to the target document
-            Module1.AddXPSDocument(m_leadDocument, m_origDocument, m_pageNumber, collator);
-            collator.EndBatchWrite();
+                //Append the lead and original document pages to the target document
+                result = Module1.AddXPSDocument(m_leadDocument, m_origDocument, m_pageNumber, collator);
+                collator.EndBatchWrite();
 
-            //Close both documents
-            xpsDocument.Close();
-            package.Close();
+                //Close the document; the package is closed below even when writing fails
+                xpsDocument.Close();
+            }
+            finally
+            {
+                package.Close();
+            }
+            // A page that could not be added fails the whole job.
+            m_succeeded = (result == 1);
         }//try
         catch (System.Exception)
         {

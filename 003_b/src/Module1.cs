@@ -321,34 +321,34 @@ internal partial class Module1
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe d* AllocateMessageHandle(d* c)
 	{
-		// The handle starts with a null target and is filled later by SetMessage. The handle value
-		// is stored truncated to 32 bits in the first int of c, so FreeMessageHandle, SetMessage
+		// The handle starts with a null target and is filled later by SetMessage. The whole handle
+		// value is stored in the first pointer-sized slot of c, so FreeMessageHandle, SetMessage
 		// and GetMessage must read it back the same way.
 		System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)null);
 		System.IntPtr value = intPtr;
-		*(int*)c = (int)value.ToInt64();
+		*(System.IntPtr*)c = value;
 		return c;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe void FreeMessageHandle(d* c)
 	{
-		System.IntPtr intPtr = new System.IntPtr(*(int*)c);
+		System.IntPtr intPtr = *(System.IntPtr*)c;
 		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
 		// The slot is zeroed after Free so that a stale handle value is not left in c.
 		gCHandle.Free();
-		*(int*)c = 0;
+		*(System.IntPtr*)c = System.IntPtr.Zero;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe d* SetMessage(d* c, string t)
 	{
-		System.IntPtr intPtr = new System.IntPtr(*(int*)c);
+		System.IntPtr intPtr = *(System.IntPtr*)c;
 		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
 		gCHandle.Target = t;
 		return c;
 	}
 	internal static unsafe string GetMessage(d* c)
 	{
-		System.IntPtr intPtr = new System.IntPtr(*(int*)c);
+		System.IntPtr intPtr = *(System.IntPtr*)c;
 		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
 		return (string)gCHandle.Target;
 	}
@@ -412,9 +412,9 @@ internal partial class Module1
 		bool flag = true;
 		int result = 0;
 		if (EnsureLock() == flag) {
-			// 128 bytes holds 32 eight-byte function pointers on x64, matching the list size of 32
-			// that follows.
-			System.IntPtr intPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+			// The buffer holds 32 function pointers of this process's size, matching the list size
+			// of 32 that follows.
+			System.IntPtr intPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(32 * sizeof(void*));
 			void* value = _encode_pointer(intPtr.ToPointer());
 			av = (delegate*<void>*)value;
 			aw = av;
@@ -430,7 +430,7 @@ internal partial class Module1
 	{
 		bool flag = true;
 		if (EnsureLock() == flag) {
-			System.IntPtr intPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+			System.IntPtr intPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(32 * sizeof(void*));
 			void* value = _encode_pointer(intPtr.ToPointer());
 			__onexitbegin_app_domain = (delegate*<void>*)value;
 			__onexitend_app_domain = __onexitbegin_app_domain;
@@ -459,8 +459,8 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Returns -13 for a null file, -9 if the job cannot be started, and otherwise 1. Failures
-	/// inside the worker thread are not reported in that result.
+	/// Returns -13 for a null file, -9 if the job cannot be started or fails in the worker thread,
+	/// and otherwise 1.
 	/// </summary>
 	static internal unsafe int XpsInteropGetPageInfo(char* pszFile, int nPageNumber, int* pnWidth, int* pnHeight, int* pnTotalPages)
 	{
@@ -490,6 +490,10 @@ internal partial class Module1
 
 				thdXpsParse.Start();
 				thdXpsParse.Join();
+				if (!XpsInfo.m_succeeded) {
+					result = -9;
+					return result;
+				}
 			}
 		} catch (System.Exception) {
 			result = -9;
@@ -501,8 +505,8 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Returns -9 if setup or the thread fails and 1 otherwise. nBitsPerPixel is not passed on to
-	/// the worker.
+	/// Returns -9 if setup or the worker thread fails and 1 otherwise. nBitsPerPixel is not passed
+	/// on to the worker.
 	/// </summary>
 	static internal unsafe int XpsInteropGetXpsPage(char* pszFile, char* pszTempFileName, int nPageNumber, int nBitsPerPixel, double xResFactor, double yResFactor)
 	{
@@ -527,6 +531,10 @@ internal partial class Module1
 
 			thdXpsParse.Start();
 			thdXpsParse.Join();
+			if (!XpsLoad.m_succeeded) {
+				result = -9;
+				return result;
+			}
 		} catch (System.Exception) {
 			result = -9;
 			return result;
@@ -563,8 +571,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Returns -5 on a setup or thread failure and 1 otherwise; errors raised inside the worker
-	/// thread do not change this result.
+	/// Returns -5 on a setup, thread or worker failure and 1 otherwise.
 	/// </summary>
 	static internal unsafe int XpsInteropSaveXpsJpgPage(char* pszFile, char* pszImageFile, int imageWidth, int imageHeight, int xDPI, int yDPI, int bUseImageDPI)
 	{
@@ -591,6 +598,10 @@ internal partial class Module1
 
 			thdXpsSaveJpg.Start();
 			thdXpsSaveJpg.Join();
+			if (!XpsSaveJpgPage.m_succeeded) {
+				result = -5;
+				return result;
+			}
 
 		} catch (System.Exception) {
 			result = -5;
@@ -626,6 +637,10 @@ internal partial class Module1
 
 			thdSaveXpsPngPage.Start();
 			thdSaveXpsPngPage.Join();
+			if (!SaveXpsPngPage.m_succeeded) {
+				result = -5;
+				return result;
+			}
 
 		} catch (System.Exception) {
 			result = -5;
@@ -659,6 +674,10 @@ internal partial class Module1
 
 			thdRemoveXPSPage.Start();
 			thdRemoveXPSPage.Join();
+			if (!RemoveXpsPage.m_succeeded) {
+				result = 0;
+				return result;
+			}
 		} catch (System.Exception) {
 			result = 0;
 			return result;
@@ -692,6 +711,10 @@ internal partial class Module1
 
 			thdCreateXPSpages.Start();
 			thdCreateXPSpages.Join();
+			if (!CreateXPSpages.m_succeeded) {
+				result = -5;
+				return result;
+			}
 
 		} catch (System.Exception) {
 			result = -5;
@@ -780,6 +803,10 @@ internal partial class Module1
 
 			thdAppendXPSpages.Start();
 			thdAppendXPSpages.Join();
+			if (!AppendXpsPage.m_succeeded) {
+				result = -5;
+				return result;
+			}
 
 		} catch (System.Exception) {
 			result = -5;
@@ -802,11 +829,11 @@ internal partial class Module1
 		// sequence.
 		if (System.IO.File.Exists(mergedDocument)) {
 			xpsDoc = new System.Windows.Xps.Packaging.XpsDocument(mergedDocument, System.IO.FileAccess.Read);
-			fixedDocSeq = (System.Windows.Documents.FixedDocumentSequence)xpsDoc.GetFixedDocumentSequence();
-
-			System.Collections.Generic.IEnumerator<System.Windows.Documents.DocumentReference> enumerator = fixedDocSeq.References.GetEnumerator();
-			xpsDocRefEnumerator = enumerator;
 			try {
+				fixedDocSeq = (System.Windows.Documents.FixedDocumentSequence)xpsDoc.GetFixedDocumentSequence();
+
+				System.Collections.Generic.IEnumerator<System.Windows.Documents.DocumentReference> enumerator = fixedDocSeq.References.GetEnumerator();
+				xpsDocRefEnumerator = enumerator;
 				while (xpsDocRefEnumerator.MoveNext()) {
 					xpsDocRef = xpsDocRefEnumerator.Current;
 
@@ -821,12 +848,12 @@ internal partial class Module1
 			}
 
 			finally {
-				if (enumerator != null) {
-					enumerator.Dispose();
+				if (xpsDocRefEnumerator != null) {
+					xpsDocRefEnumerator.Dispose();
 				}
+				// The document is closed even when reading it fails, so the file is not left open.
+				xpsDoc.Close();
 			}
-
-			xpsDoc.Close();
 		}
 	}
 

@@ -18,6 +18,7 @@ public class RemoveXpsPage
 {
     public static string m_FileName;
     public static int m_pageToRemove;
+    public static bool m_succeeded;
 
     [STAThread]
     public static void Run()
@@ -34,6 +35,7 @@ public class RemoveXpsPage
         PackagePart part1 = null;
         Stream s2 = null;
         
+        m_succeeded = false;
         try
         {
             content = Package.Open(m_FileName, FileMode.Open, FileAccess.ReadWrite);
@@ -82,6 +84,7 @@ public class RemoveXpsPage
             s2.Write(zz, 0, zz.Length);
             s2.Close();
             content.Close();
+            m_succeeded = true;
         }//try
         catch (System.Exception)
         {

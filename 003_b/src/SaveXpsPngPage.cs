@@ -24,6 +24,7 @@ public class SaveXpsPngPage
     public static int m_xDPI;
     public static int m_yDPI;
     public static int m_bUseImageDPI;
+    public static bool m_succeeded;
 
     [STAThread]
     public static void Run()
@@ -34,6 +35,7 @@ public class SaveXpsPngPage
         XpsDocumentWriter  docWriter = null;
         FixedPage          page = null;
 
+        m_succeeded = false;
         try
         {
             bmpImage = new BitmapImage();
@@ -51,29 +53,36 @@ public class SaveXpsPngPage
                 File.Delete(m_fileName);
             }
             xpsDocument = new XpsDocument(m_fileName, FileAccess.ReadWrite);
-            docWriter = XpsDocument.CreateXpsDocumentWriter(xpsDocument);
-            page = new FixedPage();
-            // When the image DPI is used, the page size is the physical size in 96-DPI units, so
-            // 1500 px at 300 DPI gives a 480-unit page. A DPI of zero here gives an infinite size.
-            if (0 != m_bUseImageDPI)
+            try
             {
-                page.Width = (m_imageWidth / (double)m_xDPI) * 96.0;
-                page.Height = (m_imageHeight / (double)m_yDPI) * 96.0;
+                docWriter = XpsDocument.CreateXpsDocumentWriter(xpsDocument);
+                page = new FixedPage();
+                // When the image DPI is used, the page size is the physical size in 96-DPI units, so
+                // 1500 px at 300 DPI gives a 480-unit page. A DPI of zero here gives an infinite size.
+                if (0 != m_bUseImageDPI)
+                {
+                    page.Width = (m_imageWidth / (double)m_xDPI) * 96.0;
+                    page.Height = (m_imageHeight / (double)m_yDPI) * 96.0;
+                }
+                else
+                {
+                    // Otherwise one image pixel maps to one page unit.
+                    page.Width = m_imageWidth;
+                    page.Height = m_imageHeight;
+                    myImage.Width = m_imageWidth;
+                    myImage.Height = m_imageHeight;
+                }
+                myImage.Stretch = Stretch.Fill;
+                page.Children.Add(myImage);
+                myImage.Stretch = Stretch.Fill;
+                docWriter.Write(page);
             }
-            else
+            finally
             {
-                // Otherwise one image pixel maps to one page unit.
-                page.Width = m_imageWidth;
-                page.Height = m_imageHeight;
-                myImage.Width = m_imageWidth;
-                myImage.Height = m_imageHeight;
+                // The package is closed even when writing fails, so the file is not left open.
+                xpsDocument.Close();
             }
-            myImage.Stretch = Stretch.Fill;
-            page.Children.Add(myImage);
-            myImage.Stretch = Stretch.Fill;
-            docWriter.Write(page);
-
-            xpsDocument.Close();
+            m_succeeded = true;
 
         }//try
         catch (System.Exception)

@@ -10,6 +10,8 @@ public class XpsInfo
 
 	public static unsafe int* m_pTotalPages;
 
+	public static bool m_succeeded;
+
 	/// <summary>
 	/// The pointers are stored in static fields, so the caller's integers must stay valid until the
 	/// worker thread has been joined.
@@ -33,6 +35,7 @@ public class XpsInfo
 		System.Windows.Documents.PageContent pageContent = null;
 		System.Windows.Documents.FixedPage fixedPage = null;
 
+		m_succeeded = false;
 		try {
 			double w = 0.0;
 			double h = 0.0;
@@ -86,9 +89,13 @@ public class XpsInfo
 			}
 
 			*m_pTotalPages = pageCounter;
-
-			xpsDoc.Close();
+			m_succeeded = true;
 		} catch (System.Exception) {
+		} finally {
+			// The document is closed even when reading fails, so the file is not left open.
+			if (xpsDoc != null) {
+				xpsDoc.Close();
+			}
 		}
 	}
 }

@@ -11,8 +11,8 @@ using System.Windows.Documents;
 using System.Windows.Documents.Serialization;
 
 /// <summary>
-/// Renders one page of an XPS file to a PNG. Inputs are static fields set before Run is called; all
-/// failures are swallowed.
+/// Renders one page of an XPS file to a PNG. Inputs are static fields set before Run is called; a
+/// failure clears m_succeeded for the caller.
 /// </summary>
 public class XpsLoad
 {
@@ -21,17 +21,21 @@ public class XpsLoad
     public static double m_XResFactor;
     public static double m_YResFactor;
     public static int m_pageNumber;
+    public static bool m_succeeded;
 
     [STAThread]
     public static void Run()
     {
+        XpsDocument doc = null;
+
+        m_succeeded = false;
         try
         {
             FixedPage fp = null;
 
             double width=0;
             double height=0;
-            XpsDocument doc = new XpsDocument(m_pszFile, FileAccess.Read);
+            doc = new XpsDocument(m_pszFile, FileAccess.Read);
             FixedDocumentSequence docSeq = doc.GetFixedDocumentSequence();
 
             // Page numbers are 1-based and count on across every document in the sequence, so page
@@ -86,11 +90,19 @@ public class XpsLoad
                     }
                 }
             }
-            doc.Close();
+            m_succeeded = true;
         }//try
         catch (System.Exception)
         {
 
+        }
+        finally
+        {
+            // The document is closed even when rendering fails, so the file is not left open.
+            if (doc != null)
+            {
+                doc.Close();
+            }
         }
     }
 }

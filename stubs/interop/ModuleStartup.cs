@@ -5,12 +5,12 @@
 namespace b
 {
 	/// <summary>
-	/// Start-up bookkeeping of one load: its first int holds the GCHandle of the last stage's
-	/// error message (AllocateMessageHandle, SetMessage).
+	/// Start-up bookkeeping of one load: its first pointer-sized field holds the GCHandle of the
+	/// last stage's error message (AllocateMessageHandle, SetMessage).
 	/// </summary>
 	internal struct LanguageSupport
 	{
-		internal int messageHandle;
+		internal System.IntPtr messageHandle;
 	}
 
 	/// <summary>
@@ -26,7 +26,7 @@ namespace b
 /// </summary>
 internal struct d
 {
-	internal int messageHandle;
+	internal System.IntPtr messageHandle;
 }
 
 internal struct _EXCEPTION_POINTERS
