@@ -43,7 +43,7 @@ internal static unsafe class Program
 		Check("DocXInteropSetPageDimensions", Module1.DocXInteropSetPageDimensions(handle, &page, 300, 300));
 		tagLOGPEN red = new tagLOGPEN { lopnStyle = 0, lopnWidth = new tagPOINT { x = 8 }, lopnColor = 0x0000FF };
 		tagLOGPEN blueDash = new tagLOGPEN { lopnStyle = 1, lopnWidth = new tagPOINT { x = 6 }, lopnColor = 0xFF0000 };
-		tagLOGBRUSH yellow = new tagLOGBRUSH { lbStyle = 0, lbColor = 0xFFFF00 };
+		tagLOGBRUSH yellow = new tagLOGBRUSH { lbStyle = 0, lbColor = 0x00FFFF };
 		tagLOGBRUSH hatch = new tagLOGBRUSH { lbStyle = 2, lbColor = 0x008000, lbHatch = (UIntPtr)4 };
 
 		Check("DocXInteropStartNewpage", Module1.DocXInteropStartNewpage(handle));

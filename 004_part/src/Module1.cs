@@ -596,6 +596,7 @@ internal partial class Module1 {
 						num2 = *(int*)((byte*)pPen + 8);
 					}
 					int num3 = num2;
+					docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)((byte)(*(int*)((byte*)pPen + 12) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pPen + 12)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pPen + 12) & 255) << 16)));
 					docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints((float)num3, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
 				}
 				if (pBrush != null)
@@ -735,8 +736,8 @@ internal partial class Module1 {
 	internal unsafe static int DocXInteropWriterRectangle(void* pDocXHandle, tagPOINT* pStartPoint, tagPOINT* pEndPoint, tagLOGPEN* pPen, tagLOGBRUSH* pBrush) {
 		DocxVariables docxVariables = null;
 		string[] array = null;
-		uint num;
-		uint num2;
+		int num;
+		int num2;
 		int num3;
 		int num4;
 		int result = 1;
@@ -755,8 +756,8 @@ internal partial class Module1 {
 			docxVariables = (gchandle.Target as DocxVariables);
 			// The corners are normalized, so either diagonal order works. (300,200) and (100,50)
 			// give left 100, top 50, width 200, height 150.
-			num = (uint)((*(int*)((byte*)pStartPoint) < *(int*)((byte*)pEndPoint)) ? *(int*)((byte*)pStartPoint) : *(int*)((byte*)pEndPoint));
-			num2 = (uint)((*(int*)((byte*)pStartPoint + 4) < *(int*)((byte*)pEndPoint + 4)) ? *(int*)((byte*)pStartPoint + 4) : *(int*)((byte*)pEndPoint + 4));
+			num = (*(int*)((byte*)pStartPoint) < *(int*)((byte*)pEndPoint)) ? *(int*)((byte*)pStartPoint) : *(int*)((byte*)pEndPoint);
+			num2 = (*(int*)((byte*)pStartPoint + 4) < *(int*)((byte*)pEndPoint + 4)) ? *(int*)((byte*)pStartPoint + 4) : *(int*)((byte*)pEndPoint + 4);
 			num3 = ((*(int*)pStartPoint > *(int*)pEndPoint) ? (*(int*)pStartPoint) : (*(int*)pEndPoint)) - (int)num;
 			num4 = ((*(int*)((byte*)pStartPoint + 4) > *(int*)((byte*)pEndPoint + 4)) ? (*(int*)((byte*)pStartPoint + 4)) : (*(int*)((byte*)pEndPoint + 4))) - (int)num2;
 			array = new string[11];
@@ -822,8 +823,8 @@ internal partial class Module1 {
 		string str = null;
 		int num2;
 		int num3;
-		uint num4;
-		uint num5;
+		int num4;
+		int num5;
 		double num6;
 		int result;
 		try
@@ -842,8 +843,8 @@ internal partial class Module1 {
 			num6 = StartAngle + SweepAngle;
 			// The bounding box is a square of side 2r around the centre. A centre of (500,400)
 			// with r 100 at 300 dpi gives margin-left 96 pt and width 48 pt.
-			num5 = (uint)(*(int*)pCenter) - uRadius;
-			num4 = (uint)(*(int*)((byte*)pCenter + 4)) - uRadius;
+			num5 = *(int*)pCenter - (int)uRadius;
+			num4 = *(int*)((byte*)pCenter + 4) - (int)uRadius;
 			num2 = (int)uRadius * 2;
 			num3 = num2;
 			array = new string[11];
@@ -1404,9 +1405,9 @@ internal partial class Module1 {
 				DocXVar.MainPartWriter.WriteAttributeString("w:val", "single");
 				DocXVar.MainPartWriter.WriteEndElement();
 			}
-			// w:sz is in half-points: height * 2 * 72 * dFactor / xDpi. A 50 px height at 300 dpi
-			// gives 24, that is 12 pt. The sign of the height carries through.
-			value = Convert.ToString(*(int*)pFont * 2 * 72.0 * DocXVar.dFactor / DocXVar.xDpi);
+			// w:sz is in half-points: height * 2 * 72 * dFactor / xDpi, rounded. A 50 px height at
+			// 300 dpi gives 24, that is 12 pt. A negative (character) height counts by its size.
+			value = Convert.ToString((int)Math.Round(Math.Abs(*(int*)pFont) * 2 * 72.0 * DocXVar.dFactor / DocXVar.xDpi));
 			DocXVar.MainPartWriter.WriteStartElement("w:sz");
 			DocXVar.MainPartWriter.WriteAttributeString("w:val", value);
 			DocXVar.MainPartWriter.WriteEndElement();
@@ -1470,7 +1471,7 @@ internal partial class Module1 {
 		{
 			DocXVar.MainPartWriter.WriteAttributeString("w:before", "0");
 		}
-		else if (bFirstPar != 0 || (nBaseLine2 != -1 && (double)(*(int*)pLogFont) * DocXVar.dFactor + (double)nBaseLine1 - (double)nBaseLine2 > 2.0))
+		else if (bFirstPar != 0 || (nBaseLine2 != -1 && (double)(pLogFont != null ? *(int*)pLogFont : 0) * DocXVar.dFactor + (double)nBaseLine1 - (double)nBaseLine2 > 2.0))
 		{
 			DocXVar.MainPartWriter.WriteAttributeString("w:before", Convert.ToString(PixelsToTwips((float)dY, DocXVar.dFactor, DocXVar.yDpi)));
 		}
@@ -1821,6 +1822,9 @@ internal partial class Module1 {
 				return result;
 			}
 			DocXVar.MainPartWriter.WriteStartElement("v:fill");
+			// The brush colour at offset 4 stores red in the low byte, as the pen colours do, and
+			// is swapped the same way for the hex string.
+			string color = "#" + ToHexString((int)((byte)(*(int*)((byte*)pBrush + 4) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pBrush + 4)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pBrush + 4) & 255) << 16));
 			// Style 0 and every style other than 1 and 2 give a solid fill. Style 2 gives a
 			// pattern fill, and the hatch index at offset 8 is handed to WriteHatchStyle.
 			uint num = (uint)(*(int*)pBrush);
@@ -1829,21 +1833,19 @@ internal partial class Module1 {
 				if (num != 2U)
 				{
 					DocXVar.MainPartWriter.WriteAttributeString("type", "solid");
-					// The brush colour at offset 4 is written as is, with no byte swap, unlike the
-					// pen colours.
-					DocXVar.MainPartWriter.WriteAttributeString("color", "#" + ToHexString(*(int*)((byte*)pBrush + 4)));
+					DocXVar.MainPartWriter.WriteAttributeString("color", color);
 				}
 				else
 				{
 					DocXVar.MainPartWriter.WriteAttributeString("type", "pattern");
-					DocXVar.MainPartWriter.WriteAttributeString("color", "#" + ToHexString(*(int*)((byte*)pBrush + 4)));
+					DocXVar.MainPartWriter.WriteAttributeString("color", color);
 					WriteHatchStyle(DocXVar, pBrush);
 				}
 			}
 			else
 			{
 				DocXVar.MainPartWriter.WriteAttributeString("type", "solid");
-				DocXVar.MainPartWriter.WriteAttributeString("color", "#" + ToHexString(*(int*)((byte*)pBrush + 4)));
+				DocXVar.MainPartWriter.WriteAttributeString("color", color);
 			}
 			DocXVar.MainPartWriter.WriteEndElement();
 		}
@@ -2594,8 +2596,9 @@ internal partial class Module1 {
 	#region <Module1>::ConvertAngle
 
 	/// <summary>
-	/// Angles above 360 are truncated to an integer before the modulo, so 450.5 becomes 90. Values
-	/// from -360 to 360 are left unchanged.
+	/// Angles above 360 are truncated to an integer before the modulo, so 450.5 becomes 90, and
+	/// those below -360 are brought into one turn the same way, so -450 becomes 270. Values from
+	/// -360 to 360 are left unchanged.
 	/// </summary>
 	internal static unsafe void ConvertAngle(double* pAngle) {
 		double num = *pAngle;
@@ -2605,7 +2608,7 @@ internal partial class Module1 {
 		}
 		else if (num < -360.0)
 		{
-			*pAngle = (double)((int)(*pAngle) % 360 * -1);
+			*pAngle = (double)((int)(*pAngle) % 360);
 			*pAngle += 360.0;
 		}
 	}

@@ -69,23 +69,25 @@ public unsafe class DocxWriterTests
 	}
 
 	[Fact]
-	public void PolygonIsClosedAndFilled()
+	public void PolygonIsClosedAndFilledWithSwappedPenAndBrushColours()
 	{
 		tagPOINT* points = stackalloc tagPOINT[3];
 		points[1] = new tagPOINT { x = 300 };
 		points[2] = new tagPOINT { x = 300, y = 300 };
-		tagLOGBRUSH* brush = New(new tagLOGBRUSH { lbStyle = 0, lbColor = 0x00FF00 });
-		XElement polygon = Write(h => Assert.Equal(1, Module1.DocXInteropWriterPolygon((void*)h, points, 3, null, brush))).Descendants(V + "polyline").Single();
+		tagLOGPEN* pen = Pen(0x0000FF);
+		tagLOGBRUSH* brush = New(new tagLOGBRUSH { lbStyle = 0, lbColor = 0xFF0000 });
+		XElement polygon = Write(h => Assert.Equal(1, Module1.DocXInteropWriterPolygon((void*)h, points, 3, pen, brush))).Descendants(V + "polyline").Single();
 
 		Assert.Equal("0pt,0pt,72pt,0pt,72pt,72pt,0pt,0pt", (string)polygon.Attribute("points"));
 		Assert.Equal("true", (string)polygon.Attribute("filled"));
-		Assert.Equal("#00ff00", (string)polygon.Element(V + "fill").Attribute("color"));
+		Assert.Equal("#ff0000", (string)polygon.Attribute("strokecolor"));
+		Assert.Equal("#0000ff", (string)polygon.Element(V + "fill").Attribute("color"));
 	}
 
 	[Fact]
 	public void EllipseLineRectangleAndArcBoxes()
 	{
-		tagPOINT* center = New(new tagPOINT { x = 500, y = 400 });
+		tagPOINT* center = New(new tagPOINT { x = 500, y = 400 }), nearEdge = New(new tagPOINT { x = 50, y = -40 });
 		tagPOINT* start = New(new tagPOINT { x = 300, y = 200 }), end = New(new tagPOINT { x = 100, y = 50 });
 		tagLOGPEN* pen = Pen(0x00FF00, 5);
 		XDocument document = Write(h => {
@@ -93,6 +95,9 @@ public unsafe class DocxWriterTests
 			Assert.Equal(1, Module1.DocXInteropWriterLine((void*)h, start, end, pen));
 			Assert.Equal(1, Module1.DocXInteropWriterRectangle((void*)h, start, end, null, null));
 			Assert.Equal(1, Module1.DocXInteropWriterArc((void*)h, center, 100, 30.0, 60.0, null));
+			// Boxes that start left of and above the page keep their negative margins.
+			Assert.Equal(1, Module1.DocXInteropWriterRectangle((void*)h, nearEdge, end, null, null));
+			Assert.Equal(1, Module1.DocXInteropWriterArc((void*)h, nearEdge, 100, 30.0, 60.0, null));
 		});
 
 		Assert.StartsWith("position:absolute;margin-left:96pt;margin-top:84pt;width:48pt;height:24pt;", (string)document.Descendants(V + "oval").Single().Attribute("style"));
@@ -100,8 +105,10 @@ public unsafe class DocxWriterTests
 		Assert.Equal("72pt,48pt", (string)line.Attribute("from"));
 		Assert.Equal("24pt,12pt", (string)line.Attribute("to"));
 		Assert.Equal("false", (string)line.Element(V + "stroke").Attribute("on"));
-		Assert.StartsWith("position:absolute;margin-left:24pt;margin-top:12pt;width:48pt;height:36pt;z-index:-1;", (string)document.Descendants(V + "rect").Single().Attribute("style"));
-		XElement arc = document.Descendants(V + "arc").Single();
+		Assert.StartsWith("position:absolute;margin-left:24pt;margin-top:12pt;width:48pt;height:36pt;z-index:-1;", (string)document.Descendants(V + "rect").First().Attribute("style"));
+		Assert.StartsWith("position:absolute;margin-left:12pt;margin-top:-9.6pt;width:12pt;height:21.6pt;", (string)document.Descendants(V + "rect").Last().Attribute("style"));
+		Assert.StartsWith("position:absolute;margin-left:-12pt;margin-top:-33.6pt;width:48pt;", (string)document.Descendants(V + "arc").Last().Attribute("style"));
+		XElement arc = document.Descendants(V + "arc").First();
 		Assert.StartsWith("position:absolute;margin-left:96pt;margin-top:72pt;width:48pt;height:48pt;", (string)arc.Attribute("style"));
 		Assert.Equal("60", (string)arc.Attribute("startangle"));
 		Assert.Equal("0", (string)arc.Attribute("endangle"));
@@ -131,19 +138,21 @@ public unsafe class DocxWriterTests
 	public void InlineTextRunsCarryFontPropertiesAndSwitchParagraphOnBaseline()
 	{
 		tagLOGFONTA* font = New(new tagLOGFONTA { lfHeight = 50, lfWeight = 700, lfItalic = 1, lfUnderline = 1 });
+		tagLOGFONTA* characterHeight = New(new tagLOGFONTA { lfHeight = -51 });
 		font->lfFaceName[0] = (sbyte)'A';
 		tagLOGPEN* pen = Pen(0x0000FF);
 		XDocument document = Write(h => {
 			fixed (char* first = "one ", second = "two", third = "three") {
 				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, first, null, font, pen, null, null, 300.0, 0.0, 0.0, 100, 102, 0));
 				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, second, null, font, null, null, null, 0.0, 0.0, 0.0, 102, 140, 0));
-				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, third, null, font, null, null, null, 0.0, 0.0, 0.0, 140, -1, 0));
+				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, third, null, characterHeight, null, null, null, 0.0, 0.0, 0.0, 140, -1, 0));
 			}
 		});
 
 		XElement[] paragraphs = document.Root.Element(W + "body").Elements(W + "p").Where(p => p.Elements(W + "r").Any()).ToArray();
 		Assert.Equal(new[] { "one two", "three" }, paragraphs.Select(p => string.Concat(p.Descendants(W + "t").Select(t => t.Value))).ToArray());
 		Assert.Equal("1440", (string)paragraphs[0].Descendants(W + "ind").Single().Attribute(W + "firstLine"));
+		Assert.Equal("240", (string)paragraphs[0].Descendants(W + "spacing").Single().Attribute(W + "line"));
 		XElement properties = paragraphs[0].Descendants(W + "rPr").First();
 		Assert.NotNull(properties.Element(W + "b"));
 		Assert.NotNull(properties.Element(W + "i"));
@@ -151,6 +160,21 @@ public unsafe class DocxWriterTests
 		Assert.Equal("24", (string)properties.Element(W + "sz").Attribute(W + "val"));
 		Assert.Equal("A", (string)properties.Element(W + "rFonts").Attribute(W + "ascii"));
 		Assert.Equal("ff0000", (string)properties.Element(W + "color").Attribute(W + "val"));
+		// A negative height is the character height: its size in rounded half-points.
+		Assert.Equal("24", (string)paragraphs[1].Descendants(W + "sz").Single().Attribute(W + "val"));
+	}
+
+	[Fact]
+	public void InlineTextWithoutFontStartsItsNextParagraph()
+	{
+		XDocument document = Write(h => {
+			fixed (char* first = "one", second = "two") {
+				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, first, null, null, null, null, null, 0.0, 0.0, 0.0, 100, 140, 0));
+				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, second, null, null, null, null, null, 0.0, 0.0, 0.0, 140, -1, 0));
+			}
+		});
+
+		Assert.Equal(new[] { "one", "two" }, document.Root.Element(W + "body").Elements(W + "p").Where(p => p.Elements(W + "r").Any()).Select(p => p.Value).ToArray());
 	}
 
 	[Fact]
@@ -158,7 +182,8 @@ public unsafe class DocxWriterTests
 	{
 		tagPOINT* reference = New(new tagPOINT { x = 300, y = 600 });
 		XDocument document = Write(h => {
-			fixed (char* box = "box", frame = "frame") {
+			fixed (char* before = "before", box = "box", frame = "frame") {
+				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, before, null, null, null, null, null, 0.0, 0.0, 0.0, 100, 102, 0));
 				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, box, reference, null, null, null, null, 0.0, 0.0, 0.0, 0, 0, 1));
 				Assert.Equal(1, Module1.DocXInteropWriterText((void*)h, frame, reference, null, null, null, null, 0.0, 0.0, 0.0, 0, 0, 2));
 			}
@@ -171,6 +196,8 @@ public unsafe class DocxWriterTests
 		Assert.Equal("1440", (string)framePr.Attribute(W + "x"));
 		Assert.Equal("2880", (string)framePr.Attribute(W + "y"));
 		Assert.Equal("frame", framePr.Parent.Parent.Element(W + "r").Value);
+		Assert.Single(framePr.Parent.Parent.Elements(W + "pPr"));
+		Assert.Equal("beforebox", shape.Ancestors(W + "p").Single().Value);
 	}
 
 	[Fact]
