@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// native memory, strings zero terminated.
 ///   InteropExample docx FILE.docx          two pages of shapes, text and an image, then the
 ///                                          utility wrappers
-///   InteropExample xps FILE.xps PAGE.jpg   the XPS writer and 003_b's XPS functions (WPF:
+///   InteropExample xps FILE.xps PAGE.jpg   the XPS writer and the XPS file functions (WPF:
 ///                                          Windows only)
 /// </summary>
 internal static unsafe class Program

@@ -1,6 +1,7 @@
 // Stand-in for the C++ runtime's module start-up and unload support (outside code that a mixed
-// C++ assembly links in). It holds the members Module1's start-up code (003_b/src/Module1.cs)
-// uses and does not hold, each written from its callers and comments there.
+// C++ assembly links in). It holds the members that Module1's start-up code
+// (interop/src/Module1.XpsFiles.cs) uses and does not hold, each written from its callers and
+// comments there.
 
 namespace b
 {
