@@ -11,49 +11,49 @@ internal partial class Module1 {
 	/// these native calls.
 	/// </summary>
 	[DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="sin", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static double sin(double p0);
+	public extern static double sin(double x);
 
 	[DllImport("msvcrt", SetLastError=true, EntryPoint="labs", CallingConvention=CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static int labs(int p0);
+	public extern static int labs(int n);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), DllImport("kernel32", SetLastError=true), SuppressUnmanagedCodeSecurity]
-	public extern unsafe static int DeleteFileW(char* p0);
+	public extern unsafe static int DeleteFileW(char* lpFileName);
 
 	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="wcscpy_s", SetLastError=true), SuppressUnmanagedCodeSecurity]
-	public extern unsafe static int wcscpy_s(char* p0, uint p1, char* p2);
+	public extern unsafe static int wcscpy_s(char* dest, uint destSize, char* src);
 
 	[DllImport("ltkrnu", SetLastError=true, EntryPoint="L_LocalFree", CallingConvention=CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern unsafe static void L_LocalFree(void* p0, int p1, char* p2);
+	public extern unsafe static void L_LocalFree(void* pMemory, int nLine, char* pszFile);
 
 	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("ltkrnu", CallingConvention=CallingConvention.StdCall, EntryPoint="L_LocalAlloc", SetLastError=true), SuppressUnmanagedCodeSecurity]
-	public extern unsafe static void* L_LocalAlloc(uint p0, uint p1, int p2, char* p3);
+	public extern unsafe static void* L_LocalAlloc(uint uCount, uint uSize, int nLine, char* pszFile);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("ltkrnu", CallingConvention=CallingConvention.StdCall, EntryPoint="L_SaveBitmap", SetLastError=true)]
-	public extern unsafe static int L_SaveBitmap(char* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4, _SAVEFILEOPTION* p5);
+	public extern unsafe static int L_SaveBitmap(char* pszFile, _BITMAPHANDLE* pBitmap, int nFormat, int nBitsPerPixel, int nQFactor, _SAVEFILEOPTION* pSaveOptions);
 
 	[DllImport("ltkrnu", CallingConvention=CallingConvention.StdCall, EntryPoint="L_MemoryCopy", SetLastError=true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
-	public extern unsafe static void* L_MemoryCopy(void* p0, void* p1, uint p2);
+	public extern unsafe static void* L_MemoryCopy(void* pDest, void* pSrc, uint uCount);
 
 	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="cos", SetLastError=true), SuppressUnmanagedCodeSecurity]
-	public extern static double cos(double p0);
+	public extern static double cos(double x);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), DllImport("kernel32", SetLastError=true), SuppressUnmanagedCodeSecurity]
-	public extern unsafe static uint GetTempFileNameW(char* p0, char* p1, uint p2, char* p3);
+	public extern unsafe static uint GetTempFileNameW(char* lpPathName, char* lpPrefixString, uint uUnique, char* lpTempFileName);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public extern unsafe static uint GetEnvironmentVariableW(char* p0, char* p1, uint p2);
+	public extern unsafe static uint GetEnvironmentVariableW(char* lpName, char* lpBuffer, uint nSize);
 
 	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("kernel32", CallingConvention=CallingConvention.StdCall, EntryPoint="DeleteFileA", SetLastError=true), SuppressUnmanagedCodeSecurity]
-	public extern unsafe static int DeleteFileA(sbyte* p0);
+	public extern unsafe static int DeleteFileA(sbyte* lpFileName);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("ltkrnu", CallingConvention=CallingConvention.StdCall, EntryPoint="L_SaveBitmapA", SetLastError=true)]
-	public extern unsafe static int L_SaveBitmapA(sbyte* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4, _SAVEFILEOPTIONA* p5);
+	public extern unsafe static int L_SaveBitmapA(sbyte* pszFile, _BITMAPHANDLE* pBitmap, int nFormat, int nBitsPerPixel, int nQFactor, _SAVEFILEOPTIONA* pSaveOptions);
 
 	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="strcpy_s", SetLastError=true), SuppressUnmanagedCodeSecurity]
-	public extern unsafe static int strcpy_s(sbyte* p0, uint p1, sbyte* p2);
+	public extern unsafe static int strcpy_s(sbyte* dest, uint destSize, sbyte* src);
 
 	#region <Module1>::GetTempFileName
 

@@ -8,22 +8,22 @@ internal partial class Module1
 	internal static int unloadHandled;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
-	internal static b.Progress.State initStateA;
+	internal static ModuleStartup.Progress.State initStateA;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
 	internal static bool initFlag;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
-	internal static b.Progress.State initStateB;
+	internal static ModuleStartup.Progress.State initStateB;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
 	internal static int unloadRegistered;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
-	internal static b.Progress.State initStateC;
+	internal static ModuleStartup.Progress.State initStateC;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
-	internal static b.Progress.State initStateD;
+	internal static ModuleStartup.Progress.State initStateD;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
 	internal static uint __exit_list_size_app_domain;
@@ -51,7 +51,7 @@ internal partial class Module1
 	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void _amsg_exit(int p0);
+	public static extern void _amsg_exit(int rterrnum);
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
@@ -60,17 +60,17 @@ internal partial class Module1
 	[System.Runtime.InteropServices.DllImport("kernel32", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void Sleep(uint p0);
+	public static extern void Sleep(uint dwMilliseconds);
 
 	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void ThrowModuleLoadException(string p0, System.Exception p1);
+	public static extern void ThrowModuleLoadException(string errorMessage, System.Exception innerException);
 
 	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void ThrowModuleLoadException(string p0);
+	public static extern void ThrowModuleLoadException(string errorMessage);
 
 	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -80,12 +80,12 @@ internal partial class Module1
 	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void ThrowNestedModuleLoadException(System.Exception p0, System.Exception p1);
+	public static extern void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException);
 
 	[System.Runtime.InteropServices.DllImport("msvcm90", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern void RegisterModuleUninitializer(System.EventHandler p0);
+	public static extern void RegisterModuleUninitializer(System.EventHandler handler);
 
 	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -95,12 +95,12 @@ internal partial class Module1
 	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* _encode_pointer(void* p0);
+	public static extern unsafe void* _encode_pointer(void* ptr);
 
 	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* _decode_pointer(void* p0);
+	public static extern unsafe void* _decode_pointer(void* ptr);
 
 	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -110,22 +110,22 @@ internal partial class Module1
 	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+	public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
 
 	[System.Runtime.InteropServices.DllImport("ltkrnu", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void L_MemorySet(void* p0, int p1, uint p2);
+	public static extern unsafe void L_MemorySet(void* pDest, int nValue, uint uCount);
 
 	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int vswprintf_s(char* p0, uint p1, char* p2, sbyte* p3);
+	public static extern unsafe int vswprintf_s(char* buffer, uint numberOfElements, char* format, sbyte* argptr);
 
 	[System.Runtime.InteropServices.DllImport("msvcrt", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe double modf(double p0, double* p1);
+	public static extern unsafe double modf(double x, double* intptr);
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static bool CanInitialize()
@@ -142,38 +142,23 @@ internal partial class Module1
 			return true;
 		}
 
-		bool result;
 		// Reason codes 0 and 1 block initialization here; any other recorded reason allows it.
-		if (__native_dllmain_reason != 1u && __native_dllmain_reason != 0u) {
-			result = true;
-		} else {
-			result = false;
-		}
-
-		return result;
+		return __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
 	}
 
 	internal static unsafe int NoOpCallback(void* cookie)
 	{
 		// Returns 0 and has no other effect.
-		System.GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static bool NeedsInitialization()
 	{
-		bool result;
 		// Initialization is needed when a startup flag is set and its companion flag is still
 		// clear; the second branch also requires the native startup state to still hold its
 		// default value.
-		if (bk() && !aj || bl() && !al && __native_startup_state == default(__enative_startup_state)) {
-			result = true;
-		} else {
-			result = false;
-		}
-
-		return result;
+		return InDefaultDomain() && !defaultDomainInitialized || InOtherDomain() && !appDomainInitialized && __native_startup_state == default(__enative_startup_state);
 	}
 
 	internal static void ResetUnloadRegistered()
@@ -190,35 +175,35 @@ internal partial class Module1
 	}
 	internal static void ResetInitStateC()
 	{
-		initStateC = b.Progress.State.Uninitialized;
+		initStateC = ModuleStartup.Progress.State.Uninitialized;
 	}
 	internal static void ResetInitStateB()
 	{
-		initStateB = b.Progress.State.Uninitialized;
+		initStateB = ModuleStartup.Progress.State.Uninitialized;
 	}
 	internal static void ResetInitStateD()
 	{
-		initStateD = b.Progress.State.Uninitialized;
+		initStateD = ModuleStartup.Progress.State.Uninitialized;
 	}
 	internal static void ResetInitStateA()
 	{
-		initStateA = b.Progress.State.Uninitialized;
+		initStateA = ModuleStartup.Progress.State.Uninitialized;
 	}
 
 	/// <summary>
-	/// The message is set before the call so that, if bn throws, the load exception reports this
-	/// stage.
+	/// The message is set before the call so that, if InitializeDefaultDomainPart throws, the load
+	/// exception reports this stage.
 	/// </summary>
-	internal static unsafe void InitializeDefaultDomain(b.LanguageSupport* c)
+	internal static unsafe void InitializeDefaultDomain(ModuleStartup.LanguageSupport* languageSupport)
 	{
-		SetMessage((d*)c, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		bn();
+		SetMessage((MessageHolder*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		InitializeDefaultDomainPart();
 	}
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe void RegisterUnloadEvents(b.LanguageSupport* c)
+	internal static unsafe void RegisterUnloadEvents(ModuleStartup.LanguageSupport* languageSupport)
 	{
 		// The message is stored first so a failed registration is reported with this text.
-		SetMessage((d*)c, "The C++ module failed to load during registration for the unload events.\n");
+		SetMessage((MessageHolder*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(new System.EventHandler(OnDomainUnload));
 	}
 	internal static void CallAppExitCallback()
@@ -227,19 +212,20 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Flags are cleared after the exit callback runs, and _cexit runs only when ap is set, so the
-	/// native runtime shuts down at most once for each time ap is set.
+	/// Flags are cleared after the exit callback runs, and _cexit runs only when
+	/// nativeRuntimeStarted is set, so the native runtime shuts down at most once for each time
+	/// nativeRuntimeStarted is set.
 	/// </summary>
 	internal static unsafe int ExitCallback(void* cookie)
 	{
 		_exit_callback();
-		aj = false;
-		if (ap) {
+		defaultDomainInitialized = false;
+		if (nativeRuntimeStarted) {
 			_cexit();
 			__native_startup_state = default(__enative_startup_state);
-			ap = false;
+			nativeRuntimeStarted = false;
 		}
-		al = false;
+		appDomainInitialized = false;
 		return 0;
 	}
 
@@ -248,107 +234,105 @@ internal partial class Module1
 	internal static void OnDomainUnload(object source, System.EventArgs arguments)
 	{
 		// Exchange lets only the first unload notification through, so the exit callback and the
-		// decrement of am never run twice for one registration.
+		// decrement of loadedInstanceCount never run twice for one registration.
 		if (unloadRegistered != 0 && System.Threading.Interlocked.Exchange(ref unloadHandled, 1) == 0) {
-			// am counts loaded instances; only the caller that brings it to zero runs the final
-			// cleanup in cf.
-			bool isLast = System.Threading.Interlocked.Decrement(ref am) == 0;
+			// loadedInstanceCount counts loaded instances; only the caller that brings it to zero
+			// runs the final cleanup in FinalCleanup.
+			bool isLast = System.Threading.Interlocked.Decrement(ref loadedInstanceCount) == 0;
 			_app_exit_callback();
 			if (isLast) {
-				cf();
+				FinalCleanup();
 			}
 		}
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-	internal static unsafe void CleanupAfterFailure(b.LanguageSupport* c, System.Exception innerException)
+	internal static unsafe void CleanupAfterFailure(ModuleStartup.LanguageSupport* languageSupport, System.Exception innerException)
 	{
 		try {
-			bool isLast = System.Threading.Interlocked.Decrement(ref am) == 0;
+			bool isLast = System.Threading.Interlocked.Decrement(ref loadedInstanceCount) == 0;
 			_app_exit_callback();
 			if (isLast) {
-				cf();
+				FinalCleanup();
 			}
 		} catch (System.Exception ex) {
 			ThrowNestedModuleLoadException(innerException, ex);
 		} catch {
-			ThrowNestedModuleLoadException(innerException, (System.Exception)null);
+			ThrowNestedModuleLoadException(innerException, null);
 		}
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-	internal static unsafe void InitializeModule(b.LanguageSupport* c)
+	internal static unsafe void InitializeModule(ModuleStartup.LanguageSupport* languageSupport)
 	{
-		// Records whether am was incremented, so cleanup after a failure decrements it only when
-		// this call added to it.
-		bool num = false;
+		// Records whether loadedInstanceCount was incremented, so cleanup after a failure
+		// decrements it only when this call added to it.
+		bool incremented = false;
 		System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
 		try {
-			SetMessage((d*)c, "The C++ module failed to load.\n");
+			SetMessage((MessageHolder*)languageSupport, "The C++ module failed to load.\n");
 			System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
 			// The increment and the flag sit inside a finally block so that a thread abort cannot
-			// split them and leave am and num disagreeing.
+			// split them and leave loadedInstanceCount and incremented disagreeing.
 			try {
 			} finally {
-				System.Threading.Interlocked.Increment(ref am);
-				num = true;
+				System.Threading.Interlocked.Increment(ref loadedInstanceCount);
+				incremented = true;
 			}
 			// Every failure from here is rethrown as a module load exception carrying the last
-			// message set through c.
-			cc(c);
+			// message set through languageSupport.
+			RunInitializationStages(languageSupport);
 		} catch (System.Exception innerException) {
-			if (num) {
-				CleanupAfterFailure(c, innerException);
+			if (incremented) {
+				CleanupAfterFailure(languageSupport, innerException);
 			}
-			ThrowModuleLoadException(GetMessage((d*)c), innerException);
+			ThrowModuleLoadException(GetMessage((MessageHolder*)languageSupport), innerException);
 		} catch {
-			if (num) {
-				CleanupAfterFailure(c, (System.Exception)null);
+			if (incremented) {
+				CleanupAfterFailure(languageSupport, null);
 			}
-			ThrowModuleLoadException(GetMessage((d*)c), (System.Exception)null);
+			ThrowModuleLoadException(GetMessage((MessageHolder*)languageSupport), null);
 		}
 	}
 
-	internal static unsafe b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* c)
+	internal static unsafe ModuleStartup.LanguageSupport* ConstructLanguageSupport(ModuleStartup.LanguageSupport* languageSupport)
 	{
-		AllocateMessageHandle((d*)c);
-		return c;
+		AllocateMessageHandle((MessageHolder*)languageSupport);
+		return languageSupport;
 	}
-	internal static unsafe void DestructLanguageSupport(b.LanguageSupport* c)
+	internal static unsafe void DestructLanguageSupport(ModuleStartup.LanguageSupport* languageSupport)
 	{
-		FreeMessageHandle((d*)c);
+		FreeMessageHandle((MessageHolder*)languageSupport);
 	}
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe d* AllocateMessageHandle(d* c)
+	internal static unsafe MessageHolder* AllocateMessageHandle(MessageHolder* holder)
 	{
 		// The handle starts with a null target and is filled later by SetMessage. The whole handle
-		// value is stored in the first pointer-sized slot of c, so FreeMessageHandle, SetMessage
-		// and GetMessage must read it back the same way.
-		System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)null);
-		System.IntPtr value = intPtr;
-		*(System.IntPtr*)c = value;
-		return c;
+		// value is stored in the first pointer-sized slot of holder, so FreeMessageHandle,
+		// SetMessage and GetMessage must read it back the same way.
+		*(System.IntPtr*)holder = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+		return holder;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe void FreeMessageHandle(d* c)
+	internal static unsafe void FreeMessageHandle(MessageHolder* holder)
 	{
-		System.IntPtr intPtr = *(System.IntPtr*)c;
+		System.IntPtr intPtr = *(System.IntPtr*)holder;
 		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
-		// The slot is zeroed after Free so that a stale handle value is not left in c.
+		// The slot is zeroed after Free so that a stale handle value is not left in holder.
 		gCHandle.Free();
-		*(System.IntPtr*)c = System.IntPtr.Zero;
+		*(System.IntPtr*)holder = System.IntPtr.Zero;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
-	internal static unsafe d* SetMessage(d* c, string t)
+	internal static unsafe MessageHolder* SetMessage(MessageHolder* holder, string message)
 	{
-		System.IntPtr intPtr = *(System.IntPtr*)c;
+		System.IntPtr intPtr = *(System.IntPtr*)holder;
 		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
-		gCHandle.Target = t;
-		return c;
+		gCHandle.Target = message;
+		return holder;
 	}
-	internal static unsafe string GetMessage(d* c)
+	internal static unsafe string GetMessage(MessageHolder* holder)
 	{
-		System.IntPtr intPtr = *(System.IntPtr*)c;
+		System.IntPtr intPtr = *(System.IntPtr*)holder;
 		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
 		return (string)gCHandle.Target;
 	}
@@ -357,7 +341,7 @@ internal partial class Module1
 	{
 		if (lockHandle != null) {
 			System.IntPtr intPtr = new System.IntPtr(lockHandle);
-			return (System.ValueType)System.Runtime.InteropServices.GCHandle.FromIntPtr(intPtr);
+			return System.Runtime.InteropServices.GCHandle.FromIntPtr(intPtr);
 		}
 
 		return null;
@@ -366,24 +350,17 @@ internal partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static bool HasLock()
 	{
-		bool result;
-		if (cr() == null) {
-			result = false;
-		} else {
-			result = true;
-		}
-
-		return result;
+		return GetLockObject() != null;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe void AddLockReference()
 	{
-		// The first reference creates the lock object through cq and resets the count; each later
-		// call only adds to the count.
+		// The first reference creates the lock object through CreateLock and resets the count; each
+		// later call only adds to the count.
 		if (!HasLock()) {
 			object value = new object();
 			lockHandle = (void*)0;
-			cq(value);
+			CreateLock(value);
 			lockCount = 0;
 		}
 
@@ -399,27 +376,27 @@ internal partial class Module1
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static void ReleaseLockReference()
 	{
-		// Calls must be balanced with AddLockReference; cs runs once the count falls to zero.
+		// Calls must be balanced with AddLockReference; FreeLock runs once the count falls to
+		// zero.
 		lockCount--;
 		if (lockCount == 0) {
-			cs();
+			FreeLock();
 		}
 	}
 
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe int _initatexit_m()
 	{
-		bool flag = true;
 		int result = 0;
-		if (EnsureLock() == flag) {
+		if (EnsureLock()) {
 			// The buffer holds 32 function pointers of this process's size, matching the list size
 			// of 32 that follows.
 			System.IntPtr intPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(32 * sizeof(void*));
 			void* value = _encode_pointer(intPtr.ToPointer());
-			av = (delegate*<void>*)value;
-			aw = av;
+			__onexitbegin_m = (delegate*<void>*)value;
+			__onexitend_m = __onexitbegin_m;
 			// Begin and end start equal, so the exit list begins empty with room for 32 entries.
-			au = 32u;
+			__exit_list_size = 32u;
 			result = 1;
 		}
 
@@ -428,8 +405,7 @@ internal partial class Module1
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe int _initatexit_app_domain()
 	{
-		bool flag = true;
-		if (EnsureLock() == flag) {
+		if (EnsureLock()) {
 			System.IntPtr intPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(32 * sizeof(void*));
 			void* value = _encode_pointer(intPtr.ToPointer());
 			__onexitbegin_app_domain = (delegate*<void>*)value;
@@ -443,7 +419,7 @@ internal partial class Module1
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static System.ModuleHandle GetThisModuleHandle()
 	{
-		return typeof(b.ThisModule).Module.ModuleHandle;
+		return typeof(ModuleStartup.ThisModule).Module.ModuleHandle;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe delegate*<void*> ResolveFunctionPointer(delegate*<void*> methodToken)
@@ -732,7 +708,7 @@ internal partial class Module1
 			// The page root is loaded without forcing a reload. Its own width and height are
 			// written back and then used to measure and arrange it, so the page has a laid-out
 			// size before it is rendered.
-			fixedPage = (System.Windows.Documents.FixedPage)pageContent.GetPageRoot(false);
+			fixedPage = pageContent.GetPageRoot(false);
 
 			double w = fixedPage.Width;
 			double h = fixedPage.Height;
@@ -767,7 +743,7 @@ internal partial class Module1
 			// original dimensions.
 			pt.PageMediaSize = new System.Printing.PageMediaSize(fixedPage.Width, fixedPage.Height);
 
-			vxpsd.Write((System.Windows.Media.Visual)container, pt);
+			vxpsd.Write(container, pt);
 
 		} catch (System.Exception) {
 			result = -5;
@@ -830,10 +806,9 @@ internal partial class Module1
 		if (System.IO.File.Exists(mergedDocument)) {
 			xpsDoc = new System.Windows.Xps.Packaging.XpsDocument(mergedDocument, System.IO.FileAccess.Read);
 			try {
-				fixedDocSeq = (System.Windows.Documents.FixedDocumentSequence)xpsDoc.GetFixedDocumentSequence();
+				fixedDocSeq = xpsDoc.GetFixedDocumentSequence();
 
-				System.Collections.Generic.IEnumerator<System.Windows.Documents.DocumentReference> enumerator = fixedDocSeq.References.GetEnumerator();
-				xpsDocRefEnumerator = enumerator;
+				xpsDocRefEnumerator = fixedDocSeq.References.GetEnumerator();
 				while (xpsDocRefEnumerator.MoveNext()) {
 					xpsDocRef = xpsDocRefEnumerator.Current;
 

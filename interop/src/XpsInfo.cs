@@ -57,7 +57,7 @@ public class XpsInfo
 						while (pageContentEnumerator.MoveNext()) {
 							pageContent = pageContentEnumerator.Current;
 
-							fixedPage = (System.Windows.Documents.FixedPage)pageContent.GetPageRoot(false);
+							fixedPage = pageContent.GetPageRoot(false);
 
 							w = fixedPage.Width;
 							h = fixedPage.Height;

@@ -3,7 +3,7 @@
 // (interop/src/Module1.XpsFiles.cs) uses and does not hold, each written from its callers and
 // comments there.
 
-namespace b
+namespace ModuleStartup
 {
 	/// <summary>
 	/// Start-up bookkeeping of one load: its first pointer-sized field holds the GCHandle of the
@@ -25,7 +25,7 @@ namespace b
 /// <summary>
 /// The message holder that LanguageSupport is read as.
 /// </summary>
-internal struct d
+internal struct MessageHolder
 {
 	internal System.IntPtr messageHandle;
 }
@@ -48,25 +48,25 @@ internal partial class Module1
 	/// <summary>
 	/// The default domain's part has been initialized.
 	/// </summary>
-	internal static bool aj;
+	internal static bool defaultDomainInitialized;
 	/// <summary>
 	/// This domain's part has been initialized.
 	/// </summary>
-	internal static bool al;
+	internal static bool appDomainInitialized;
 	/// <summary>
 	/// The native runtime was started here, so ExitCallback shuts it down once.
 	/// </summary>
-	internal static bool ap;
+	internal static bool nativeRuntimeStarted;
 	/// <summary>
-	/// Loaded instances of the module; the last one out runs cf.
+	/// Loaded instances of the module; the last one out runs FinalCleanup.
 	/// </summary>
-	internal static int am;
+	internal static int loadedInstanceCount;
 	/// <summary>
 	/// The module's exit list: its capacity, and its begin and end as encoded pointers.
 	/// </summary>
-	internal static uint au;
-	internal static unsafe delegate*<void>* av;
-	internal static unsafe delegate*<void>* aw;
+	internal static uint __exit_list_size;
+	internal static unsafe delegate*<void>* __onexitbegin_m;
+	internal static unsafe delegate*<void>* __onexitend_m;
 	internal static uint __native_dllmain_reason = uint.MaxValue;
 	internal static uint __native_vcclrit_reason = uint.MaxValue;
 	internal static __enative_startup_state __native_startup_state;
@@ -74,7 +74,7 @@ internal partial class Module1
 	/// <summary>
 	/// The default domain's part runs in the default domain.
 	/// </summary>
-	internal static bool bk()
+	internal static bool InDefaultDomain()
 	{
 		return System.AppDomain.CurrentDomain.IsDefaultAppDomain();
 	}
@@ -82,34 +82,34 @@ internal partial class Module1
 	/// <summary>
 	/// Every other domain runs its own part.
 	/// </summary>
-	internal static bool bl()
+	internal static bool InOtherDomain()
 	{
-		return !bk();
+		return !InDefaultDomain();
 	}
 
 	/// <summary>
 	/// Initializes the default domain's part and marks the native runtime started.
 	/// </summary>
-	internal static void bn()
+	internal static void InitializeDefaultDomainPart()
 	{
 		__native_startup_state = __enative_startup_state.__initialized;
-		ap = true;
-		aj = true;
+		nativeRuntimeStarted = true;
+		defaultDomainInitialized = true;
 	}
 
 	/// <summary>
 	/// The body of InitializeModule: the domain's initialization, its exit lists, and the unload
 	/// registration. Each stage sets its own message first, so a failure names it.
 	/// </summary>
-	internal static unsafe void cc(b.LanguageSupport* c)
+	internal static unsafe void RunInitializationStages(ModuleStartup.LanguageSupport* languageSupport)
 	{
 		if (NeedsInitialization()) {
-			InitializeDefaultDomain(c);
+			InitializeDefaultDomain(languageSupport);
 		}
 		_initatexit_m();
 		_initatexit_app_domain();
-		al = true;
-		RegisterUnloadEvents(c);
+		appDomainInitialized = true;
+		RegisterUnloadEvents(languageSupport);
 		unloadRegistered = 1;
 	}
 
@@ -117,7 +117,7 @@ internal partial class Module1
 	/// The final clean-up once no instance is loaded: the module's exit list runs, and the lock
 	/// goes with its last reference.
 	/// </summary>
-	internal static unsafe void cf()
+	internal static unsafe void FinalCleanup()
 	{
 		ExitCallback(null);
 		while (HasLock()) {
@@ -128,7 +128,7 @@ internal partial class Module1
 	/// <summary>
 	/// Makes the lock object behind lockHandle.
 	/// </summary>
-	internal static unsafe void cq(object value)
+	internal static unsafe void CreateLock(object value)
 	{
 		lockHandle = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(value)).ToPointer();
 	}
@@ -136,7 +136,7 @@ internal partial class Module1
 	/// <summary>
 	/// The lock object, or null when there is none.
 	/// </summary>
-	internal static object cr()
+	internal static object GetLockObject()
 	{
 		System.ValueType handle = GetLockHandle();
 		return handle == null ? null : ((System.Runtime.InteropServices.GCHandle)handle).Target;
@@ -145,7 +145,7 @@ internal partial class Module1
 	/// <summary>
 	/// Frees the lock object.
 	/// </summary>
-	internal static unsafe void cs()
+	internal static unsafe void FreeLock()
 	{
 		System.ValueType handle = GetLockHandle();
 		if (handle != null) {
@@ -161,7 +161,7 @@ internal partial class Module1
 
 	internal static unsafe void _exit_callback()
 	{
-		RunExitList(ref av, ref aw);
+		RunExitList(ref __onexitbegin_m, ref __onexitend_m);
 	}
 
 	/// <summary>

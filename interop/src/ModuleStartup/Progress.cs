@@ -1,4 +1,4 @@
-namespace b
+namespace ModuleStartup
 {
 	public class Progress
 	{
