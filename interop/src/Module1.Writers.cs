@@ -55,34 +55,31 @@ internal partial class Module1 {
 	[MethodImpl(MethodImplOptions.Unmanaged), DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="strcpy_s", SetLastError=true), SuppressUnmanagedCodeSecurity]
 	public extern unsafe static int strcpy_s(sbyte* dest, uint destSize, sbyte* src);
 
-	#region <Module1>::GetTempFileName
+	#region GetTempFileName
 
 	internal unsafe static uint GetTempFileName(char* lpPathName, char* lpPrefixString, uint uUnique, char* lpTempFileName) {
-		uint num = GetTempFileNameW(lpPathName, lpPrefixString, uUnique, lpTempFileName);
-		return num;
+		return GetTempFileNameW(lpPathName, lpPrefixString, uUnique, lpTempFileName);
 	}
 
 	#endregion
 
-	#region <Module1>::DeleteFile
+	#region DeleteFile
 
 	internal unsafe static int DeleteFile(char* lpFileName) {
-		int num = DeleteFileW(lpFileName);
-		return num;
+		return DeleteFileW(lpFileName);
 	}
 
 	#endregion
 
-	#region <Module1>::abs
+	#region abs
 
 	internal static int abs(int _X) {
-		int num = labs(_X);
-		return num;
+		return labs(_X);
 	}
 
 	#endregion
 
-	#region <Module1>::XpsInteropWriterInit
+	#region XpsInteropWriterInit
 
 	/// <summary>
 	/// The writer state is kept alive by a normal GCHandle whose pointer is stored through
@@ -101,8 +98,7 @@ internal partial class Module1 {
 				// CallAction reads Parameters by position, so the number and order of entries
 				// added must match what each action expects.
 				xpsvariables.Parameters.Clear();
-				IntPtr value = new IntPtr((void*)pszFile);
-				xpsvariables.Parameters.Add(value);
+				xpsvariables.Parameters.Add(new IntPtr(pszFile));
 				xpsvariables.CallAction(XPSVariables.MyAction.DoInitAction);
 				GCHandle gchandle = GCHandle.Alloc(xpsvariables, GCHandleType.Normal);
 				IntPtr ptr = GCHandle.ToIntPtr(gchandle);
@@ -110,16 +106,15 @@ internal partial class Module1 {
 				result = 1;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = -30;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::XpsInteropStartNewpage
+	#region XpsInteropStartNewpage
 
 	internal unsafe static int XpsInteropStartNewpage(void* pXpsHandle, tagRECT* pSrcDimension) {
 		XPSVariables xpsvariables = null;
@@ -128,19 +123,16 @@ internal partial class Module1 {
 			result = -13;
 		}
 		else {
-			IntPtr ptr = new IntPtr(pXpsHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			xpsvariables = (gchandle.Target as XPSVariables);
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pXpsHandle));
+			xpsvariables = gchandle.Target as XPSVariables;
 			try {
 				xpsvariables.Parameters.Clear();
-				IntPtr value = new IntPtr((void*)pSrcDimension);
-				xpsvariables.Parameters.Add(value);
+				xpsvariables.Parameters.Add(new IntPtr(pSrcDimension));
 				result = xpsvariables.CallAction(XPSVariables.MyAction.DoStartNewpageAction);
 				return result;
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				Exception exception = ex;
 				result = -310;
 			}
 		}
@@ -148,7 +140,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::XpsInteropWriterClose
+	#region XpsInteropWriterClose
 
 	/// <summary>
 	/// The handle is freed in finally even when closing fails, so it must not be used or closed
@@ -161,16 +153,14 @@ internal partial class Module1 {
 			result = -13;
 		}
 		else {
-			IntPtr ptr = new IntPtr(pXpsHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			xpsvariables = (gchandle.Target as XPSVariables);
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pXpsHandle));
+			xpsvariables = gchandle.Target as XPSVariables;
 			try {
 				xpsvariables.Parameters.Clear();
 				result = xpsvariables.CallAction(XPSVariables.MyAction.DoCloseAction);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				Exception exception = ex;
 				result = 0;
 			}
 			finally
@@ -184,7 +174,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::XpsInteropWriterLine
+	#region XpsInteropWriterLine
 
 	internal unsafe static int XpsInteropWriterLine(void* pXpsHandle, tagPOINT* pPt1, tagPOINT* pPt2, tagLOGPEN* pPen) {
 		XPSVariables xpsvariables = null;
@@ -196,24 +186,19 @@ internal partial class Module1 {
 			result = -13;
 		}
 		else {
-			IntPtr ptr = new IntPtr(pXpsHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			xpsvariables = (gchandle.Target as XPSVariables);
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pXpsHandle));
+			xpsvariables = gchandle.Target as XPSVariables;
 			try {
 				xpsvariables.Parameters.Clear();
-				IntPtr value = new IntPtr((void*)pPt1);
-				xpsvariables.Parameters.Add(value);
-				IntPtr value2 = new IntPtr((void*)pPt2);
-				xpsvariables.Parameters.Add(value2);
+				xpsvariables.Parameters.Add(new IntPtr(pPt1));
+				xpsvariables.Parameters.Add(new IntPtr(pPt2));
 				// Pen and brush pointers are not checked; absent ones are passed through as zero
 				// pointers.
-				IntPtr value3 = new IntPtr((void*)pPen);
-				xpsvariables.Parameters.Add(value3);
+				xpsvariables.Parameters.Add(new IntPtr(pPen));
 				result = xpsvariables.CallAction(XPSVariables.MyAction.DoLineAction);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				Exception exception = ex;
 				result = 0;
 			}
 		}
@@ -221,7 +206,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::XpsInteropWriterRectangle
+	#region XpsInteropWriterRectangle
 
 	internal unsafe static int XpsInteropWriterRectangle(void* pXpsHandle, tagPOINT* pPt1, tagPOINT* pPt2, tagLOGPEN* pPen, tagLOGBRUSH* pBrush) {
 		XPSVariables xpsvariables = null;
@@ -233,24 +218,18 @@ internal partial class Module1 {
 			result = -13;
 		}
 		else {
-			IntPtr ptr = new IntPtr(pXpsHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			xpsvariables = (gchandle.Target as XPSVariables);
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pXpsHandle));
+			xpsvariables = gchandle.Target as XPSVariables;
 			try {
 				xpsvariables.Parameters.Clear();
-				IntPtr value = new IntPtr((void*)pPt1);
-				xpsvariables.Parameters.Add(value);
-				IntPtr value2 = new IntPtr((void*)pPt2);
-				xpsvariables.Parameters.Add(value2);
-				IntPtr value3 = new IntPtr((void*)pPen);
-				xpsvariables.Parameters.Add(value3);
-				IntPtr value4 = new IntPtr((void*)pBrush);
-				xpsvariables.Parameters.Add(value4);
+				xpsvariables.Parameters.Add(new IntPtr(pPt1));
+				xpsvariables.Parameters.Add(new IntPtr(pPt2));
+				xpsvariables.Parameters.Add(new IntPtr(pPen));
+				xpsvariables.Parameters.Add(new IntPtr(pBrush));
 				result = xpsvariables.CallAction(XPSVariables.MyAction.DoRectangleAction);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				Exception exception = ex;
 				result = 0;
 			}
 		}
@@ -258,7 +237,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::MemoryCopy
+	#region MemoryCopy
 
 	internal unsafe static void MemoryCopy(tagRGBQUAD* dest, tagRGBQUAD* src, uint count) {
 		L_MemoryCopy(dest, src, count);
@@ -269,7 +248,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterInit
+	#region DocXInteropWriterInit
 
 	/// <summary>
 	/// FileMode.Create overwrites any existing file at the path.
@@ -322,16 +301,14 @@ internal partial class Module1 {
 			}
 			return result;
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
-			int result = -1490;
-			return result;
+			return -1490;
 		}
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropSetPageDimensions
+	#region DocXInteropSetPageDimensions
 
 	internal unsafe static int DocXInteropSetPageDimensions(void* pDocXHandle, tagRECT* pSrcDimension, int nXDPI, int nYDPI) {
 		DocxVariables docxVariables = null;
@@ -344,14 +321,12 @@ internal partial class Module1 {
 			}
 			else
 			{
-				IntPtr ptr = new IntPtr(pDocXHandle);
-				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-				docxVariables = (gchandle.Target as DocxVariables);
+				GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+				docxVariables = gchandle.Target as DocxVariables;
 				// Page size comes from right minus left and bottom minus top of the source
-				// rectangle, read at byte offsets 0, 4, 8 and 12. The width also has 10 added
-				// before any scaling.
-				docxVariables.uPageWidth = (uint)(*(int*)((byte*)pSrcDimension + 8) - *(int*)pSrcDimension + 10);
-				docxVariables.uPageHeight = (uint)(*(int*)((byte*)pSrcDimension + 12) - *(int*)((byte*)pSrcDimension + 4));
+				// rectangle. The width also has 10 added before any scaling.
+				docxVariables.uPageWidth = (uint)(pSrcDimension->right - pSrcDimension->left + 10);
+				docxVariables.uPageHeight = (uint)(pSrcDimension->bottom - pSrcDimension->top);
 				// dFactor stays 1.0 unless a side is capped. Every later pixel conversion
 				// multiplies by it, so callers keep drawing in the original source pixel space.
 				docxVariables.dFactor = 1.0;
@@ -361,53 +336,49 @@ internal partial class Module1 {
 				// Either side may be at most 22 inches at its own DPI. At 300 dpi a 10000 px tall
 				// page exceeds 6600 px, so dFactor = 6600 / 10000 = 0.66, a 7000 px width becomes
 				// 4620, and the height becomes 6600.
-				if ((double)docxVariables.uPageHeight > 22.0 * (double)nYDPI || (double)docxVariables.uPageWidth > 22.0 * (double)nXDPI)
+				if (docxVariables.uPageHeight > 22.0 * nYDPI || docxVariables.uPageWidth > 22.0 * nXDPI)
 				{
 					if (docxVariables.uPageHeight > docxVariables.uPageWidth)
 					{
-						double num = (double)(nYDPI * 22);
-						docxVariables.dFactor = num / docxVariables.uPageHeight;
-						docxVariables.uPageWidth = (uint)((double)docxVariables.uPageWidth * docxVariables.dFactor);
-						docxVariables.uPageHeight = (uint)num;
+						double maxSide = nYDPI * 22;
+						docxVariables.dFactor = maxSide / docxVariables.uPageHeight;
+						docxVariables.uPageWidth = (uint)(docxVariables.uPageWidth * docxVariables.dFactor);
+						docxVariables.uPageHeight = (uint)maxSide;
 					}
 					else
 					{
-						double num = (double)(nXDPI * 22);
-						docxVariables.dFactor = num / docxVariables.uPageWidth;
-						docxVariables.uPageHeight = (uint)((double)docxVariables.uPageHeight * docxVariables.dFactor);
-						docxVariables.uPageWidth = (uint)num;
+						double maxSide = nXDPI * 22;
+						docxVariables.dFactor = maxSide / docxVariables.uPageWidth;
+						docxVariables.uPageHeight = (uint)(docxVariables.uPageHeight * docxVariables.dFactor);
+						docxVariables.uPageWidth = (uint)maxSide;
 					}
 				}
 				result = 1;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = -310;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropStartNewpage
+	#region DocXInteropStartNewpage
 
 	internal unsafe static int DocXInteropStartNewpage(void* pDocXHandle) {
 		DocxVariables docxVariables = null;
 		int result = 1;
-		int result2;
 		try
 		{
-			int result3;
 			if (pDocXHandle == null)
 			{
-				result3 = -13;
+				result = -13;
 			}
 			else
 			{
-				IntPtr ptr = new IntPtr(pDocXHandle);
-				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-				docxVariables = (gchandle.Target as DocxVariables);
+				GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+				docxVariables = gchandle.Target as DocxVariables;
 				// A section break is written for the page just finished. It is skipped only while
 				// both the first-page and page-empty flags are still set, so no empty leading
 				// section appears.
@@ -416,8 +387,7 @@ internal partial class Module1 {
 					result = WritePageProperties(docxVariables);
 					if (result != 1)
 					{
-						result3 = result;
-						return result3;
+						return result;
 					}
 				}
 				// Clearing the paragraph flags makes the next inline text open a fresh paragraph
@@ -425,179 +395,161 @@ internal partial class Module1 {
 				docxVariables.bFirstPage = 0;
 				docxVariables.b1stParagraph = 0;
 				docxVariables.bParagraphOpened = 0;
-				result3 = result;
 			}
-			result2 = result3;
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
-			result2 = -310;
+			result = -310;
 		}
-		return result2;
+		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterPolyline
+	#region DocXInteropWriterPolyline
 
 	internal unsafe static int DocXInteropWriterPolyline(void* pDocXHandle, tagPOINT* pPoints, uint uPointCount, tagLOGPEN* pPen) {
 		DocxVariables docxVariables = null;
-		string[] array = null;
-		uint num;
-		string text;
-		string[] array2 = null;
-		int result = 1;
-		string text2 = null;
-		text = null;
-		array = null;
-		int result2;
+		uint pointIndex;
+		string points = null;
+		string[] styleParts = null;
+		string style = null;
+		int result;
 		try
 		{
-			// A polyline needs at least two points, and a polygon at least three. Points are
-			// 8-byte x,y pairs of 32-bit integers.
+			// A polyline needs at least two points, and a polygon at least three.
 			if (pPoints == null || uPointCount < 2U || pDocXHandle == null)
 			{
-				result2 = -13;
+				result = -13;
 			}
 			else
 			{
-				IntPtr ptr = new IntPtr(pDocXHandle);
-				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-				docxVariables = (gchandle.Target as DocxVariables);
+				GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+				docxVariables = gchandle.Target as DocxVariables;
 				BeginPicture(docxVariables);
 				docxVariables.MainPartWriter.WriteStartElement("v:polyline");
-				array2 = new string[4];
-				array2[0] = "position:absolute;";
-				array2[1] = "z-index:";
+				styleParts = new string[4];
+				styleParts[0] = "position:absolute;";
+				styleParts[1] = "z-index:";
 				// Each shape takes the next iObjectId as its z-index, so later shapes draw above
 				// earlier ones. Polygons and rectangles instead use a fixed -1.
 				docxVariables.iObjectId++;
-				array2[2] = Convert.ToString(docxVariables.iObjectId);
-				array2[3] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
-				text2 = string.Concat(array2);
-				docxVariables.MainPartWriter.WriteAttributeString("style", text2);
+				styleParts[2] = Convert.ToString(docxVariables.iObjectId);
+				styleParts[3] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
+				style = string.Concat(styleParts);
+				docxVariables.MainPartWriter.WriteAttributeString("style", style);
 				// The first pair ends with a comma and later pairs are joined with commas. (0,0)
 				// and (300,150) at 300 dpi give "0pt,0pt,72pt,36pt".
-				text = Convert.ToString(PixelsToPoints((float)(*(int*)pPoints), docxVariables.dFactor, docxVariables.xDpi)) + "pt," + Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pPoints + 4)), docxVariables.dFactor, docxVariables.yDpi)) + "pt,";
-				for (num = 1U; num < uPointCount; num++)
+				points = Convert.ToString(PixelsToPoints(pPoints->x, docxVariables.dFactor, docxVariables.xDpi)) + "pt," + Convert.ToString(PixelsToPoints(pPoints->y, docxVariables.dFactor, docxVariables.yDpi)) + "pt,";
+				for (pointIndex = 1U; pointIndex < uPointCount; pointIndex++)
 				{
-					text = text + Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pPoints + num * 8U)), docxVariables.dFactor, docxVariables.xDpi)) + "pt," + Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pPoints + num * 8U + 4U)), docxVariables.dFactor, docxVariables.yDpi)) + "pt";
-					if (num < uPointCount - 1U)
+					points = points + Convert.ToString(PixelsToPoints(pPoints[pointIndex].x, docxVariables.dFactor, docxVariables.xDpi)) + "pt," + Convert.ToString(PixelsToPoints(pPoints[pointIndex].y, docxVariables.dFactor, docxVariables.yDpi)) + "pt";
+					if (pointIndex < uPointCount - 1U)
 					{
-						text += ",";
+						points += ",";
 					}
 				}
-				docxVariables.MainPartWriter.WriteAttributeString("points", text);
+				docxVariables.MainPartWriter.WriteAttributeString("points", points);
 				if (pPen != null)
 				{
-					int num2;
-					// The stroke weight is the larger of the pen width's two components at offsets
-					// 4 and 8, converted with the horizontal DPI.
-					if (*(int*)((byte*)pPen + 4) > *(int*)((byte*)pPen + 8))
+					int penWidth;
+					// The stroke weight is the larger of the pen width's two components, converted
+					// with the horizontal DPI.
+					if (pPen->lopnWidth.x > pPen->lopnWidth.y)
 					{
-						num2 = *(int*)((byte*)pPen + 4);
+						penWidth = pPen->lopnWidth.x;
 					}
 					else
 					{
-						num2 = *(int*)((byte*)pPen + 8);
+						penWidth = pPen->lopnWidth.y;
 					}
-					int num3 = num2;
-					// The pen colour at offset 12 stores red in the low byte. Swapping the low and
+					// The pen colour stores red in the low byte. Swapping the low and
 					// high bytes gives RRGGBB order for the hex string, so 0x000000FF becomes
 					// 0xFF0000 and is written as "#ff0000".
-					docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)((byte)(*(int*)((byte*)pPen + 12) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pPen + 12)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pPen + 12) & 255) << 16)));
-					docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints((float)num3, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
+					docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)(pPen->lopnColor >> 16 & 255 | (pPen->lopnColor >> 8 & 255) << 8 | (pPen->lopnColor & 255) << 16)));
+					docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints(penWidth, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
 				}
 				docxVariables.MainPartWriter.WriteAttributeString("filled", "false");
 				WritePenStyle(docxVariables, pPen);
 				docxVariables.MainPartWriter.WriteEndElement();
 				EndPicture(docxVariables);
-				result2 = result;
+				result = 1;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
-			result2 = 0;
+			result = 0;
 		}
-		return result2;
+		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterPolygon
+	#region DocXInteropWriterPolygon
 
 	internal unsafe static int DocXInteropWriterPolygon(void* pDocXHandle, tagPOINT* pPoints, uint uPointCount, tagLOGPEN* pPen, tagLOGBRUSH* pBrush) {
 		DocxVariables docxVariables = null;
-		string[] array = null;
-		string text;
-		string[] array2;
-		uint num;
-		string[] array3 = null;
-		int result = 1;
-		string text2 = null;
-		text = null;
-		array2 = null;
-		array = null;
-		int result2;
+		string points = null;
+		string[] closingParts = null;
+		uint pointIndex;
+		string[] styleParts = null;
+		string style = null;
+		int result;
 		try
 		{
 			if (pPoints == null || uPointCount < 3U || pDocXHandle == null)
 			{
-				result2 = -13;
+				result = -13;
 			}
 			else
 			{
-				IntPtr ptr = new IntPtr(pDocXHandle);
-				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-				docxVariables = (gchandle.Target as DocxVariables);
+				GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+				docxVariables = gchandle.Target as DocxVariables;
 				BeginPicture(docxVariables);
 				// A polygon is written as a v:polyline; the fill comes from the filled attribute
 				// and the v:fill element.
 				docxVariables.MainPartWriter.WriteStartElement("v:polyline");
-				array3 = new string[4];
-				array3[0] = "position:absolute;";
-				array3[1] = "z-index:";
-				array3[2] = Convert.ToString(-1);
-				array3[3] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
-				text2 = string.Concat(array3);
-				docxVariables.MainPartWriter.WriteAttributeString("style", text2);
-				text = Convert.ToString(PixelsToPoints((float)(*(int*)pPoints), docxVariables.dFactor, docxVariables.xDpi)) + "pt," + Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pPoints + 4)), docxVariables.dFactor, docxVariables.yDpi)) + "pt,";
-				for (num = 1U; num < uPointCount; num++)
+				styleParts = new string[4];
+				styleParts[0] = "position:absolute;";
+				styleParts[1] = "z-index:";
+				styleParts[2] = Convert.ToString(-1);
+				styleParts[3] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
+				style = string.Concat(styleParts);
+				docxVariables.MainPartWriter.WriteAttributeString("style", style);
+				points = Convert.ToString(PixelsToPoints(pPoints->x, docxVariables.dFactor, docxVariables.xDpi)) + "pt," + Convert.ToString(PixelsToPoints(pPoints->y, docxVariables.dFactor, docxVariables.yDpi)) + "pt,";
+				for (pointIndex = 1U; pointIndex < uPointCount; pointIndex++)
 				{
-					text = text + Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pPoints + num * 8U)), docxVariables.dFactor, docxVariables.xDpi)) + "pt," + Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pPoints + num * 8U + 4U)), docxVariables.dFactor, docxVariables.yDpi)) + "pt";
-					if (num < uPointCount - 1U)
+					points = points + Convert.ToString(PixelsToPoints(pPoints[pointIndex].x, docxVariables.dFactor, docxVariables.xDpi)) + "pt," + Convert.ToString(PixelsToPoints(pPoints[pointIndex].y, docxVariables.dFactor, docxVariables.yDpi)) + "pt";
+					if (pointIndex < uPointCount - 1U)
 					{
-						text += ",";
+						points += ",";
 					}
 				}
 				// An open outline is closed by appending the first point again. If the last point
 				// already equals the first, nothing is added.
-				if (*(int*)((byte*)pPoints + (uPointCount - 1U) * 8U) != *(int*)pPoints || *(int*)((byte*)pPoints + (uPointCount - 1U) * 8U + 4U) != *(int*)((byte*)pPoints + 4))
+				if (pPoints[uPointCount - 1U].x != pPoints->x || pPoints[uPointCount - 1U].y != pPoints->y)
 				{
-					array2 = new string[6];
-					array2[0] = text;
-					array2[1] = ",";
-					array2[2] = Convert.ToString(PixelsToPoints((float)(*(int*)pPoints), docxVariables.dFactor, docxVariables.xDpi));
-					array2[3] = "pt,";
-					array2[4] = Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pPoints + 4)), docxVariables.dFactor, docxVariables.yDpi));
-					array2[5] = "pt";
-					text = string.Concat(array2);
+					closingParts = new string[6];
+					closingParts[0] = points;
+					closingParts[1] = ",";
+					closingParts[2] = Convert.ToString(PixelsToPoints(pPoints->x, docxVariables.dFactor, docxVariables.xDpi));
+					closingParts[3] = "pt,";
+					closingParts[4] = Convert.ToString(PixelsToPoints(pPoints->y, docxVariables.dFactor, docxVariables.yDpi));
+					closingParts[5] = "pt";
+					points = string.Concat(closingParts);
 				}
-				docxVariables.MainPartWriter.WriteAttributeString("points", text);
+				docxVariables.MainPartWriter.WriteAttributeString("points", points);
 				if (pPen != null)
 				{
-					int num2;
-					if (*(int*)((byte*)pPen + 4) > *(int*)((byte*)pPen + 8))
+					int penWidth;
+					if (pPen->lopnWidth.x > pPen->lopnWidth.y)
 					{
-						num2 = *(int*)((byte*)pPen + 4);
+						penWidth = pPen->lopnWidth.x;
 					}
 					else
 					{
-						num2 = *(int*)((byte*)pPen + 8);
+						penWidth = pPen->lopnWidth.y;
 					}
-					int num3 = num2;
-					docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)((byte)(*(int*)((byte*)pPen + 12) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pPen + 12)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pPen + 12) & 255) << 16)));
-					docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints((float)num3, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
+					docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)(pPen->lopnColor >> 16 & 255 | (pPen->lopnColor >> 8 & 255) << 8 | (pPen->lopnColor & 255) << 16)));
+					docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints(penWidth, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
 				}
 				if (pBrush != null)
 				{
@@ -611,26 +563,24 @@ internal partial class Module1 {
 				WritePenStyle(docxVariables, pPen);
 				docxVariables.MainPartWriter.WriteEndElement();
 				EndPicture(docxVariables);
-				result2 = result;
+				result = 1;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
-			result2 = 0;
+			result = 0;
 		}
-		return result2;
+		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterEllipse
+	#region DocXInteropWriterEllipse
 
 	/// <summary>
 	/// Exceptions from WriteEllipse become 0. A null centre or zero radius gives -13 from
 	/// WriteEllipse itself.
 	/// </summary>
 	internal unsafe static int DocXInteropWriterEllipse(void* pDocXHandle, tagPOINT* pCenter, uint uXRadius, uint uYRadius, tagLOGPEN* pPen, tagLOGBRUSH* pBrush) {
-		int num = 1;
 		int result;
 		if (pDocXHandle == null)
 		{
@@ -641,155 +591,137 @@ internal partial class Module1 {
 			DocxVariables docxVariables = null;
 			try
 			{
-				IntPtr ptr = new IntPtr(pDocXHandle);
-				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-				docxVariables = (gchandle.Target as DocxVariables);
-				num = WriteEllipse(docxVariables, pCenter, uXRadius, uYRadius, pPen, pBrush);
+				GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+				docxVariables = gchandle.Target as DocxVariables;
+				result = WriteEllipse(docxVariables, pCenter, uXRadius, uYRadius, pPen, pBrush);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				Exception exception = ex;
-				num = 0;
+				result = 0;
 			}
-			result = num;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterLine
+	#region DocXInteropWriterLine
 
 	internal unsafe static int DocXInteropWriterLine(void* pDocXHandle, tagPOINT* pStartPoint, tagPOINT* pEndPoint, tagLOGPEN* pPen) {
 		DocxVariables docxVariables = null;
-		string[] array = null;
-		string[] array2 = null;
-		int num = 1;
-		string str = null;
-		array = null;
-		string name = null;
-		array2 = null;
-		int result;
+		string[] parts = null;
+		int result = 1;
+		string style = null;
+		string from = null;
 		try
 		{
 			if (pStartPoint == null || pEndPoint == null || pDocXHandle == null)
 			{
-				int num2 = -13;
-				result = num2;
-				return result;
+				return -13;
 			}
-			IntPtr ptr = new IntPtr(pDocXHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			docxVariables = (gchandle.Target as DocxVariables);
-			array2 = new string[3];
-			array2[0] = "position:absolute;z-index:";
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+			docxVariables = gchandle.Target as DocxVariables;
+			parts = new string[3];
+			parts[0] = "position:absolute;z-index:";
 			docxVariables.iObjectId++;
-			array2[1] = Convert.ToString(docxVariables.iObjectId);
-			array2[2] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
-			str = string.Concat(array2);
-			array2 = new string[4];
-			array2[0] = Convert.ToString(PixelsToPoints((float)(*(int*)pStartPoint), docxVariables.dFactor, docxVariables.xDpi));
-			array2[1] = "pt,";
-			array2[2] = Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pStartPoint + 4)), docxVariables.dFactor, docxVariables.yDpi));
-			array2[3] = "pt";
-			name = string.Concat(array2);
-			array2[0] = Convert.ToString(PixelsToPoints((float)(*(int*)pEndPoint), docxVariables.dFactor, docxVariables.xDpi));
-			array2[1] = "pt,";
-			array2[2] = Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pEndPoint + 4)), docxVariables.dFactor, docxVariables.yDpi));
-			array2[3] = "pt";
-			string text = string.Concat(array2);
+			parts[1] = Convert.ToString(docxVariables.iObjectId);
+			parts[2] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
+			style = string.Concat(parts);
+			parts = new string[4];
+			parts[0] = Convert.ToString(PixelsToPoints(pStartPoint->x, docxVariables.dFactor, docxVariables.xDpi));
+			parts[1] = "pt,";
+			parts[2] = Convert.ToString(PixelsToPoints(pStartPoint->y, docxVariables.dFactor, docxVariables.yDpi));
+			parts[3] = "pt";
+			from = string.Concat(parts);
+			parts[0] = Convert.ToString(PixelsToPoints(pEndPoint->x, docxVariables.dFactor, docxVariables.xDpi));
+			parts[1] = "pt,";
+			parts[2] = Convert.ToString(PixelsToPoints(pEndPoint->y, docxVariables.dFactor, docxVariables.yDpi));
+			parts[3] = "pt";
+			string to = string.Concat(parts);
 			BeginPicture(docxVariables);
 			docxVariables.MainPartWriter.WriteStartElement("v:line");
-			docxVariables.MainPartWriter.WriteAttributeString("style", str);
-			docxVariables.MainPartWriter.WriteAttributeString("from", name);
-			docxVariables.MainPartWriter.WriteAttributeString("to", text);
+			docxVariables.MainPartWriter.WriteAttributeString("style", style);
+			docxVariables.MainPartWriter.WriteAttributeString("from", from);
+			docxVariables.MainPartWriter.WriteAttributeString("to", to);
 			if (pPen != null)
 			{
-				int num3;
-				if (*(int*)((byte*)pPen + 4) > *(int*)((byte*)pPen + 8))
+				int penWidth;
+				if (pPen->lopnWidth.x > pPen->lopnWidth.y)
 				{
-					num3 = *(int*)((byte*)pPen + 4);
+					penWidth = pPen->lopnWidth.x;
 				}
 				else
 				{
-					num3 = *(int*)((byte*)pPen + 8);
+					penWidth = pPen->lopnWidth.y;
 				}
-				int num4 = num3;
-				docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)((byte)(*(int*)((byte*)pPen + 12) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pPen + 12)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pPen + 12) & 255) << 16)));
-				docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints((float)num4, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
+				docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)(pPen->lopnColor >> 16 & 255 | (pPen->lopnColor >> 8 & 255) << 8 | (pPen->lopnColor & 255) << 16)));
+				docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints(penWidth, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
 			}
 			WritePenStyle(docxVariables, pPen);
 			docxVariables.MainPartWriter.WriteEndElement();
 			EndPicture(docxVariables);
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
-			num = 0;
+			result = 0;
 		}
-		result = num;
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterRectangle
+	#region DocXInteropWriterRectangle
 
 	internal unsafe static int DocXInteropWriterRectangle(void* pDocXHandle, tagPOINT* pStartPoint, tagPOINT* pEndPoint, tagLOGPEN* pPen, tagLOGBRUSH* pBrush) {
 		DocxVariables docxVariables = null;
-		string[] array = null;
-		int num;
-		int num2;
-		int num3;
-		int num4;
+		string[] styleParts = null;
+		int left;
+		int top;
+		int width;
+		int height;
 		int result = 1;
-		string text = null;
-		int result2;
+		string style = null;
 		try
 		{
 			if (pStartPoint == null || pEndPoint == null || pDocXHandle == null)
 			{
-				int num5 = -13;
-				result2 = num5;
-				return result2;
+				return -13;
 			}
-			IntPtr ptr = new IntPtr(pDocXHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			docxVariables = (gchandle.Target as DocxVariables);
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+			docxVariables = gchandle.Target as DocxVariables;
 			// The corners are normalized, so either diagonal order works. (300,200) and (100,50)
 			// give left 100, top 50, width 200, height 150.
-			num = (*(int*)((byte*)pStartPoint) < *(int*)((byte*)pEndPoint)) ? *(int*)((byte*)pStartPoint) : *(int*)((byte*)pEndPoint);
-			num2 = (*(int*)((byte*)pStartPoint + 4) < *(int*)((byte*)pEndPoint + 4)) ? *(int*)((byte*)pStartPoint + 4) : *(int*)((byte*)pEndPoint + 4);
-			num3 = ((*(int*)pStartPoint > *(int*)pEndPoint) ? (*(int*)pStartPoint) : (*(int*)pEndPoint)) - (int)num;
-			num4 = ((*(int*)((byte*)pStartPoint + 4) > *(int*)((byte*)pEndPoint + 4)) ? (*(int*)((byte*)pStartPoint + 4)) : (*(int*)((byte*)pEndPoint + 4))) - (int)num2;
-			array = new string[11];
-			array[0] = "position:absolute;margin-left:";
-			array[1] = Convert.ToString(PixelsToPoints((float)num, docxVariables.dFactor, docxVariables.xDpi));
-			array[2] = "pt;margin-top:";
-			array[3] = Convert.ToString(PixelsToPoints((float)num2, docxVariables.dFactor, docxVariables.yDpi));
-			array[4] = "pt;width:";
-			array[5] = Convert.ToString(PixelsToPoints(num3, docxVariables.dFactor, docxVariables.xDpi));
-			array[6] = "pt;height:";
-			array[7] = Convert.ToString(PixelsToPoints(num4, docxVariables.dFactor, docxVariables.yDpi));
-			array[8] = "pt;z-index:";
-			array[9] = Convert.ToString(-1);
-			array[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
-			text = string.Concat(array);
+			left = pStartPoint->x < pEndPoint->x ? pStartPoint->x : pEndPoint->x;
+			top = pStartPoint->y < pEndPoint->y ? pStartPoint->y : pEndPoint->y;
+			width = (pStartPoint->x > pEndPoint->x ? pStartPoint->x : pEndPoint->x) - left;
+			height = (pStartPoint->y > pEndPoint->y ? pStartPoint->y : pEndPoint->y) - top;
+			styleParts = new string[11];
+			styleParts[0] = "position:absolute;margin-left:";
+			styleParts[1] = Convert.ToString(PixelsToPoints(left, docxVariables.dFactor, docxVariables.xDpi));
+			styleParts[2] = "pt;margin-top:";
+			styleParts[3] = Convert.ToString(PixelsToPoints(top, docxVariables.dFactor, docxVariables.yDpi));
+			styleParts[4] = "pt;width:";
+			styleParts[5] = Convert.ToString(PixelsToPoints(width, docxVariables.dFactor, docxVariables.xDpi));
+			styleParts[6] = "pt;height:";
+			styleParts[7] = Convert.ToString(PixelsToPoints(height, docxVariables.dFactor, docxVariables.yDpi));
+			styleParts[8] = "pt;z-index:";
+			styleParts[9] = Convert.ToString(-1);
+			styleParts[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
+			style = string.Concat(styleParts);
 			BeginPicture(docxVariables);
 			docxVariables.MainPartWriter.WriteStartElement("v:rect");
-			docxVariables.MainPartWriter.WriteAttributeString("style", text);
+			docxVariables.MainPartWriter.WriteAttributeString("style", style);
 			if (pPen != null)
 			{
-				int num6;
-				if (*(int*)((byte*)pPen + 4) > *(int*)((byte*)pPen + 8))
+				int penWidth;
+				if (pPen->lopnWidth.x > pPen->lopnWidth.y)
 				{
-					num6 = *(int*)((byte*)pPen + 4);
+					penWidth = pPen->lopnWidth.x;
 				}
 				else
 				{
-					num6 = *(int*)((byte*)pPen + 8);
+					penWidth = pPen->lopnWidth.y;
 				}
-				int num7 = num6;
-				docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)((byte)(*(int*)((byte*)pPen + 12) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pPen + 12)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pPen + 12) & 255) << 16)));
-				docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints((float)num7, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
+				docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)(pPen->lopnColor >> 16 & 255 | (pPen->lopnColor >> 8 & 255) << 8 | (pPen->lopnColor & 255) << 16)));
+				docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints(penWidth, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
 			}
 			if (pBrush != null)
 			{
@@ -804,102 +736,91 @@ internal partial class Module1 {
 			docxVariables.MainPartWriter.WriteEndElement();
 			EndPicture(docxVariables);
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
-		result2 = result;
-		return result2;
+		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterArc
+	#region DocXInteropWriterArc
 
 	internal unsafe static int DocXInteropWriterArc(void* pDocXHandle, tagPOINT* pCenter, uint uRadius, double StartAngle, double SweepAngle, tagLOGPEN* pPen) {
 		DocxVariables docxVariables = null;
-		string[] array = null;
-		int num = 1;
-		string str = null;
-		int num2;
-		int num3;
-		int num4;
-		int num5;
-		double num6;
-		int result;
+		string[] styleParts = null;
+		int result = 1;
+		string style = null;
+		int diameter;
+		int top;
+		int left;
+		double endAngle;
 		try
 		{
 			// A zero radius is rejected along with null pointers.
 			if (pCenter == null || uRadius == 0U || pDocXHandle == null)
 			{
-				int num7 = -13;
-				result = num7;
-				return result;
+				return -13;
 			}
-			IntPtr ptr = new IntPtr(pDocXHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			docxVariables = (gchandle.Target as DocxVariables);
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+			docxVariables = gchandle.Target as DocxVariables;
 			// The end angle is start plus sweep, before conversion.
-			num6 = StartAngle + SweepAngle;
+			endAngle = StartAngle + SweepAngle;
 			// The bounding box is a square of side 2r around the centre. A centre of (500,400)
 			// with r 100 at 300 dpi gives margin-left 96 pt and width 48 pt.
-			num5 = *(int*)pCenter - (int)uRadius;
-			num4 = *(int*)((byte*)pCenter + 4) - (int)uRadius;
-			num2 = (int)uRadius * 2;
-			num3 = num2;
-			array = new string[11];
-			array[0] = "position:absolute;margin-left:";
-			array[1] = Convert.ToString(PixelsToPoints((float)num5, docxVariables.dFactor, docxVariables.xDpi));
-			array[2] = "pt;margin-top:";
-			array[3] = Convert.ToString(PixelsToPoints((float)num4, docxVariables.dFactor, docxVariables.yDpi));
-			array[4] = "pt;width:";
-			array[5] = Convert.ToString(PixelsToPoints(num3, docxVariables.dFactor, docxVariables.xDpi));
-			array[6] = "pt;height:";
-			array[7] = Convert.ToString(PixelsToPoints(num2, docxVariables.dFactor, docxVariables.yDpi));
-			array[8] = "pt;z-index:";
+			left = pCenter->x - (int)uRadius;
+			top = pCenter->y - (int)uRadius;
+			diameter = (int)uRadius * 2;
+			styleParts = new string[11];
+			styleParts[0] = "position:absolute;margin-left:";
+			styleParts[1] = Convert.ToString(PixelsToPoints(left, docxVariables.dFactor, docxVariables.xDpi));
+			styleParts[2] = "pt;margin-top:";
+			styleParts[3] = Convert.ToString(PixelsToPoints(top, docxVariables.dFactor, docxVariables.yDpi));
+			styleParts[4] = "pt;width:";
+			styleParts[5] = Convert.ToString(PixelsToPoints(diameter, docxVariables.dFactor, docxVariables.xDpi));
+			styleParts[6] = "pt;height:";
+			styleParts[7] = Convert.ToString(PixelsToPoints(diameter, docxVariables.dFactor, docxVariables.yDpi));
+			styleParts[8] = "pt;z-index:";
 			docxVariables.iObjectId++;
-			array[9] = Convert.ToString(docxVariables.iObjectId);
-			array[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
-			str = string.Concat(array);
+			styleParts[9] = Convert.ToString(docxVariables.iObjectId);
+			styleParts[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
+			style = string.Concat(styleParts);
 			BeginPicture(docxVariables);
 			docxVariables.MainPartWriter.WriteStartElement("v:arc");
-			docxVariables.MainPartWriter.WriteAttributeString("style", str);
+			docxVariables.MainPartWriter.WriteAttributeString("style", style);
 			// 90 minus the angle turns a counterclockwise angle from 3 o'clock into a clockwise
 			// one from 12 o'clock. A start of 30 with a sweep of 60 gives startangle 60 and
 			// endangle 0.
 			docxVariables.MainPartWriter.WriteAttributeString("startangle", Convert.ToString(90.0 - StartAngle));
-			docxVariables.MainPartWriter.WriteAttributeString("endangle", Convert.ToString(90.0 - num6));
+			docxVariables.MainPartWriter.WriteAttributeString("endangle", Convert.ToString(90.0 - endAngle));
 			docxVariables.MainPartWriter.WriteAttributeString("filled", "false");
 			if (pPen != null)
 			{
-				int num8;
-				if (*(int*)((byte*)pPen + 4) > *(int*)((byte*)pPen + 8))
+				int penWidth;
+				if (pPen->lopnWidth.x > pPen->lopnWidth.y)
 				{
-					num8 = *(int*)((byte*)pPen + 4);
+					penWidth = pPen->lopnWidth.x;
 				}
 				else
 				{
-					num8 = *(int*)((byte*)pPen + 8);
+					penWidth = pPen->lopnWidth.y;
 				}
-				num3 = num8;
-				docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)((byte)(*(int*)((byte*)pPen + 12) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pPen + 12)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pPen + 12) & 255) << 16)));
-				docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints((float)num3, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
+				docxVariables.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)(pPen->lopnColor >> 16 & 255 | (pPen->lopnColor >> 8 & 255) << 8 | (pPen->lopnColor & 255) << 16)));
+				docxVariables.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints(penWidth, docxVariables.dFactor, docxVariables.xDpi)) + "pt");
 			}
 			WritePenStyle(docxVariables, pPen);
 			docxVariables.MainPartWriter.WriteEndElement();
 			EndPicture(docxVariables);
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
-			num = 0;
+			result = 0;
 		}
-		result = num;
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterText
+	#region DocXInteropWriterText
 
 	/// <summary>
 	/// nTextType chooses the writer: 0 inline text in the page's paragraphs (WriteInlineText), 1 a
@@ -916,9 +837,8 @@ internal partial class Module1 {
 			}
 			else
 			{
-				IntPtr ptr = new IntPtr(pDocXHandle);
-				GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-				docxVariables = (gchandle.Target as DocxVariables);
+				GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+				docxVariables = gchandle.Target as DocxVariables;
 				if (nTextType == 0)
 				{
 					result = WriteInlineText(docxVariables, pwszText, pFont, pPen, pBrush, pSpacing, dX, dY, dXOffset, nBaseLine1, nBaseLine2);
@@ -935,16 +855,15 @@ internal partial class Module1 {
 				}
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterImage
+	#region DocXInteropWriterImage
 
 	/// <summary>
 	/// prcTarget holds left, top, width and height. The 24-bit bitmap is saved as a JPEG to a
@@ -961,9 +880,8 @@ internal partial class Module1 {
 		}
 		try
 		{
-			IntPtr ptr = new IntPtr(pDocXHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			docxVariables = (gchandle.Target as DocxVariables);
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+			docxVariables = gchandle.Target as DocxVariables;
 			fixed (char* pwszTempPath = Path.GetTempPath(), pwszPrefix = "dcx")
 			{
 				if (GetTempFileName(pwszTempPath, pwszPrefix, 0U, pwszTempFile) == 0U)
@@ -995,9 +913,8 @@ internal partial class Module1 {
 				}
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		finally
@@ -1008,7 +925,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::DocXInteropWriterClose
+	#region DocXInteropWriterClose
 
 	/// <summary>
 	/// Ends the document: an open paragraph, the final section, w:body and w:document; adds the
@@ -1024,9 +941,8 @@ internal partial class Module1 {
 		}
 		else
 		{
-			IntPtr ptr = new IntPtr(pDocXHandle);
-			GCHandle gchandle = GCHandle.FromIntPtr(ptr);
-			docxVariables = (gchandle.Target as DocxVariables);
+			GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(pDocXHandle));
+			docxVariables = gchandle.Target as DocxVariables;
 			try
 			{
 				EndOpenParagraph(docxVariables);
@@ -1051,9 +967,8 @@ internal partial class Module1 {
 				docxVariables.Document.Dispose();
 				docxVariables.DocXFileStream.Close();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				Exception exception = ex;
 				result = 0;
 			}
 			finally
@@ -1065,7 +980,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::BeginPicture
+	#region BeginPicture
 
 	/// <summary>
 	/// A VML picture sits in a run: inside the paragraph that inline text left open, or else in a
@@ -1090,7 +1005,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::EndOpenParagraph
+	#region EndOpenParagraph
 
 	/// <summary>
 	/// Ends the paragraph that inline text left open, so the next text opens a new one.
@@ -1105,7 +1020,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::WritePageProperties
+	#region WritePageProperties
 
 	internal static int WritePageProperties(DocxVariables DocXVar) {
 		int result;
@@ -1147,16 +1062,15 @@ internal partial class Module1 {
 			DocXVar.MainPartWriter.WriteEndElement();
 			result = 1;
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::WriteLastPageProperties
+	#region WriteLastPageProperties
 
 	/// <summary>
 	/// This writes sectPr directly, with no enclosing paragraph, for use as the final section.
@@ -1189,25 +1103,23 @@ internal partial class Module1 {
 			DocXVar.MainPartWriter.WriteEndElement();
 			result = 1;
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::WriteInlineText
+	#region WriteInlineText
 
 	internal unsafe static int WriteInlineText(DocxVariables DocXVar, char* pwszText, tagLOGFONTA* pFont, tagLOGPEN* pPen, tagLOGBRUSH* pBrush, int* pSpacing, double dX, double dY, double dXOffset, int nBaseLine1, int nBaseLine2) {
-		int result = 1;
-		int result2;
+		int result;
 		try
 		{
 			if (pwszText == null)
 			{
-				result2 = -13;
+				result = -13;
 			}
 			else
 			{
@@ -1232,18 +1144,18 @@ internal partial class Module1 {
 				// This is the absolute baseline distance between this run and the next. With
 				// baselines 100 and 140 it is 40, above 3, so a new paragraph starts. With 100 and
 				// 102 the next run stays in the same paragraph.
-				int num;
+				int baselineDistance;
 				if (nBaseLine2 - nBaseLine1 < 0)
 				{
-					num = -(nBaseLine2 - nBaseLine1);
+					baselineDistance = -(nBaseLine2 - nBaseLine1);
 				}
 				else
 				{
-					num = nBaseLine2 - nBaseLine1;
+					baselineDistance = nBaseLine2 - nBaseLine1;
 				}
 				// A new paragraph is opened here and left open for the following runs. Its
 				// first-line indent comes from dXOffset, not dX.
-				if (num > 3 && nBaseLine2 != -1)
+				if (baselineDistance > 3 && nBaseLine2 != -1)
 				{
 					if (DocXVar.bParagraphOpened != 0)
 					{
@@ -1259,49 +1171,47 @@ internal partial class Module1 {
 					EndParagraph(DocXVar);
 					DocXVar.bParagraphOpened = 0;
 				}
-				result2 = result;
+				result = 1;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
-			result2 = 0;
+			result = 0;
 		}
-		return result2;
+		return result;
 	}
 	#endregion
 
-	#region <Module1>::WriteTextBox
+	#region WriteTextBox
 
 	internal unsafe static int WriteTextBox(DocxVariables DocXVar, char* pwszText, tagPOINT* pRef, tagLOGFONTA* pFont, tagLOGPEN* pPen, tagLOGBRUSH* pBrush, int* pSpacing) {
-		string[] array = null;
-		int result = 1;
-		string name = null;
-		int result2;
+		string[] styleParts = null;
+		int result;
+		string style = null;
 		try
 		{
 			if (pwszText == null || pRef == null)
 			{
-				result2 = -13;
+				result = -13;
 			}
 			else
 			{
-				array = new string[8];
-				array[0] = "position:absolute;margin-left:";
-				array[1] = Convert.ToString(PixelsToPoints((float)(*(int*)pRef), DocXVar.dFactor, DocXVar.xDpi));
-				array[2] = "pt;margin-top:";
-				array[3] = Convert.ToString(PixelsToPoints((float)(*(int*)((byte*)pRef + 4)), DocXVar.dFactor, DocXVar.yDpi));
-				array[4] = "pt;z-index:";
+				styleParts = new string[8];
+				styleParts[0] = "position:absolute;margin-left:";
+				styleParts[1] = Convert.ToString(PixelsToPoints(pRef->x, DocXVar.dFactor, DocXVar.xDpi));
+				styleParts[2] = "pt;margin-top:";
+				styleParts[3] = Convert.ToString(PixelsToPoints(pRef->y, DocXVar.dFactor, DocXVar.yDpi));
+				styleParts[4] = "pt;z-index:";
 				DocXVar.iObjectId++;
-				array[5] = Convert.ToString(DocXVar.iObjectId);
-				array[6] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
+				styleParts[5] = Convert.ToString(DocXVar.iObjectId);
+				styleParts[6] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
 				// The text box uses no wrapping and is sized to fit its text, with zero insets and
 				// no fill or stroke.
-				array[7] = ";mso-wrap-style:none";
-				name = string.Concat(array);
+				styleParts[7] = ";mso-wrap-style:none";
+				style = string.Concat(styleParts);
 				BeginPicture(DocXVar);
 				DocXVar.MainPartWriter.WriteStartElement("v:shape");
-				DocXVar.MainPartWriter.WriteAttributeString("style", name);
+				DocXVar.MainPartWriter.WriteAttributeString("style", style);
 				DocXVar.MainPartWriter.WriteAttributeString("filled", "f");
 				DocXVar.MainPartWriter.WriteAttributeString("stroked", "f");
 				DocXVar.MainPartWriter.WriteStartElement("v:textbox");
@@ -1321,19 +1231,18 @@ internal partial class Module1 {
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteEndElement();
 				EndPicture(DocXVar);
-				result2 = result;
+				result = 1;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
-			result2 = 0;
+			result = 0;
 		}
-		return result2;
+		return result;
 	}
 	#endregion
 
-	#region <Module1>::WriteTextFrame
+	#region WriteTextFrame
 
 	internal unsafe static int WriteTextFrame(DocxVariables DocXVar, char* pwszText, tagPOINT* pRef, tagLOGFONTA* pFont, tagLOGPEN* pPen, tagLOGBRUSH* pBrush, int* pSpacing, double dX, double dY, int nBaseLine1, int nBaseLine2) {
 		int result;
@@ -1354,8 +1263,8 @@ internal partial class Module1 {
 				DocXVar.MainPartWriter.WriteAttributeString("w:vAnchor", "page");
 				DocXVar.MainPartWriter.WriteAttributeString("w:hAnchor", "page");
 				DocXVar.MainPartWriter.WriteAttributeString("w:dropCap", "margin");
-				DocXVar.MainPartWriter.WriteAttributeString("w:x", Convert.ToString(PixelsToTwips((float)(*(int*)pRef), DocXVar.dFactor, DocXVar.xDpi)));
-				DocXVar.MainPartWriter.WriteAttributeString("w:y", Convert.ToString(PixelsToTwips((float)(*(int*)((byte*)pRef + 4)), DocXVar.dFactor, DocXVar.yDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("w:x", Convert.ToString(PixelsToTwips(pRef->x, DocXVar.dFactor, DocXVar.xDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("w:y", Convert.ToString(PixelsToTwips(pRef->y, DocXVar.dFactor, DocXVar.yDpi)));
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("w:r");
@@ -1369,37 +1278,36 @@ internal partial class Module1 {
 				result = EndParagraph(DocXVar);
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::AddTextStyle
+	#region AddTextStyle
 
 	internal unsafe static int AddTextStyle(DocxVariables DocXVar, tagLOGFONTA* pFont, tagLOGPEN* pPen, tagLOGBRUSH* pBrush) {
-		string value = null;
+		string fontSize = null;
 		DocXVar.MainPartWriter.WriteStartElement("w:rPr");
 		if (pFont != null)
 		{
-			// A weight at offset 16 of 500 or more turns bold on. The bytes at 20 and 21 turn on
+			// A weight of 500 or more turns bold on. The italic and underline bytes turn on
 			// italic and single underline.
-			if (*(int*)((byte*)pFont + 16) >= 500)
+			if (pFont->lfWeight >= 500)
 			{
 				DocXVar.MainPartWriter.WriteStartElement("w:b");
 				DocXVar.MainPartWriter.WriteAttributeString("w:val", "true");
 				DocXVar.MainPartWriter.WriteEndElement();
 			}
-			if (*(byte*)((byte*)pFont + 20) != 0)
+			if (pFont->lfItalic != 0)
 			{
 				DocXVar.MainPartWriter.WriteStartElement("w:i");
 				DocXVar.MainPartWriter.WriteAttributeString("w:val", "true");
 				DocXVar.MainPartWriter.WriteEndElement();
 			}
-			if (*(byte*)((byte*)pFont + 21) != 0)
+			if (pFont->lfUnderline != 0)
 			{
 				DocXVar.MainPartWriter.WriteStartElement("w:u");
 				DocXVar.MainPartWriter.WriteAttributeString("w:val", "single");
@@ -1407,43 +1315,41 @@ internal partial class Module1 {
 			}
 			// w:sz is in half-points: height * 2 * 72 * dFactor / xDpi, rounded. A 50 px height at
 			// 300 dpi gives 24, that is 12 pt. A negative (character) height counts by its size.
-			value = Convert.ToString((int)Math.Round(Math.Abs(*(int*)pFont) * 2 * 72.0 * DocXVar.dFactor / DocXVar.xDpi));
+			fontSize = Convert.ToString((int)Math.Round(Math.Abs(pFont->lfHeight) * 2 * 72.0 * DocXVar.dFactor / DocXVar.xDpi));
 			DocXVar.MainPartWriter.WriteStartElement("w:sz");
-			DocXVar.MainPartWriter.WriteAttributeString("w:val", value);
+			DocXVar.MainPartWriter.WriteAttributeString("w:val", fontSize);
 			DocXVar.MainPartWriter.WriteEndElement();
 			DocXVar.MainPartWriter.WriteStartElement("w:rFonts");
-			// The face name at offset 28 is read as a null-terminated ANSI string in the system
+			// The face name is read as a null-terminated ANSI string in the system
 			// code page. It sets ascii, hAnsi and complex-script fonts alike.
-			DocXVar.MainPartWriter.WriteAttributeString("w:ascii", new string((sbyte*)((byte*)pFont + 28)));
-			DocXVar.MainPartWriter.WriteAttributeString("w:hAnsi", new string((sbyte*)((byte*)pFont + 28)));
-			DocXVar.MainPartWriter.WriteAttributeString("w:cs", new string((sbyte*)((byte*)pFont + 28)));
+			DocXVar.MainPartWriter.WriteAttributeString("w:ascii", new string(pFont->lfFaceName));
+			DocXVar.MainPartWriter.WriteAttributeString("w:hAnsi", new string(pFont->lfFaceName));
+			DocXVar.MainPartWriter.WriteAttributeString("w:cs", new string(pFont->lfFaceName));
 			DocXVar.MainPartWriter.WriteAttributeString("w:hint", "cs");
 			DocXVar.MainPartWriter.WriteEndElement();
 		}
 		// w:color is written only for a nonzero pen colour, so black text leaves the run at the
 		// default colour.
-		if (pPen != null && (uint)(*(int*)((byte*)pPen + 12)) > 0U)
+		if (pPen != null && pPen->lopnColor > 0U)
 		{
 			DocXVar.MainPartWriter.WriteStartElement("w:color");
-			DocXVar.MainPartWriter.WriteAttributeString("w:val", ToHexString((int)((byte)(*(int*)((byte*)pPen + 12) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pPen + 12)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pPen + 12) & 255) << 16)));
+			DocXVar.MainPartWriter.WriteAttributeString("w:val", ToHexString((int)(pPen->lopnColor >> 16 & 255 | (pPen->lopnColor >> 8 & 255) << 8 | (pPen->lopnColor & 255) << 16)));
 			DocXVar.MainPartWriter.WriteEndElement();
 		}
 		DocXVar.MainPartWriter.WriteEndElement();
-		int result = 1;
-		return result;
+		return 1;
 	}
 	#endregion
 
-	#region <Module1>::BeginParagraph
+	#region BeginParagraph
 
 	internal static int BeginParagraph(DocxVariables DocXVar) {
 		DocXVar.MainPartWriter.WriteStartElement("w:p");
-		int result = 1;
-		return result;
+		return 1;
 	}
 	#endregion
 
-	#region <Module1>::SetParagraphProp
+	#region SetParagraphProp
 
 	internal unsafe static int SetParagraphProp(DocxVariables DocXVar, double dX, double dY, double dXOffset, int nBaseLine1, int nBaseLine2, tagLOGFONTA* pLogFont, int bFrameText, int bFirstPar) {
 		DocXVar.MainPartWriter.WriteStartElement("w:pPr");
@@ -1471,7 +1377,7 @@ internal partial class Module1 {
 		{
 			DocXVar.MainPartWriter.WriteAttributeString("w:before", "0");
 		}
-		else if (bFirstPar != 0 || (nBaseLine2 != -1 && (double)(pLogFont != null ? *(int*)pLogFont : 0) * DocXVar.dFactor + (double)nBaseLine1 - (double)nBaseLine2 > 2.0))
+		else if (bFirstPar != 0 || (nBaseLine2 != -1 && (pLogFont != null ? pLogFont->lfHeight : 0) * DocXVar.dFactor + nBaseLine1 - nBaseLine2 > 2.0))
 		{
 			DocXVar.MainPartWriter.WriteAttributeString("w:before", Convert.ToString(PixelsToTwips((float)dY, DocXVar.dFactor, DocXVar.yDpi)));
 		}
@@ -1488,12 +1394,11 @@ internal partial class Module1 {
 		{
 			DocXVar.MainPartWriter.WriteEndElement();
 		}
-		int result = 1;
-		return result;
+		return 1;
 	}
 	#endregion
 
-	#region <Module1>::EndParagraph
+	#region EndParagraph
 
 	/// <summary>
 	/// This ends whatever element is innermost. It must pair with a BeginParagraph, with every run
@@ -1501,12 +1406,11 @@ internal partial class Module1 {
 	/// </summary>
 	internal static int EndParagraph(DocxVariables DocXVar) {
 		DocXVar.MainPartWriter.WriteEndElement();
-		int result = 1;
-		return result;
+		return 1;
 	}
 	#endregion
 
-	#region <Module1>::WriteInlineImage
+	#region WriteInlineImage
 
 	internal unsafe static int WriteInlineImage(DocxVariables DocXVar, tagRECT* prcTarget) {
 		int result;
@@ -1529,11 +1433,11 @@ internal partial class Module1 {
 				DocXVar.MainPartWriter.WriteAttributeString("distL", "0");
 				DocXVar.MainPartWriter.WriteAttributeString("distR", "0");
 				DocXVar.MainPartWriter.WriteStartElement("wp:extent");
-				// The fields at offsets 8 and 12 are used directly as the extent, so they must
+				// The right and bottom fields are used directly as the extent, so they must
 				// hold width and height, not the right and bottom edges. A 300 px width at 300 dpi
 				// is 914400 EMU.
-				DocXVar.MainPartWriter.WriteAttributeString("cx", Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 8), DocXVar.dFactor, DocXVar.xDpi)));
-				DocXVar.MainPartWriter.WriteAttributeString("cy", Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 12), DocXVar.dFactor, DocXVar.yDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("cx", Convert.ToString(PixelToEMU(prcTarget->right, DocXVar.dFactor, DocXVar.xDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("cy", Convert.ToString(PixelToEMU(prcTarget->bottom, DocXVar.dFactor, DocXVar.yDpi)));
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("wp:effectExtent");
 				// 19050 EMU is 1.5 pt of extra room on each side, at 12700 EMU per point.
@@ -1584,8 +1488,8 @@ internal partial class Module1 {
 				DocXVar.MainPartWriter.WriteAttributeString("y", "0");
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("a:ext");
-				DocXVar.MainPartWriter.WriteAttributeString("cx", Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 8), DocXVar.dFactor, DocXVar.xDpi)));
-				DocXVar.MainPartWriter.WriteAttributeString("cy", Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 12), DocXVar.dFactor, DocXVar.yDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("cx", Convert.ToString(PixelToEMU(prcTarget->right, DocXVar.dFactor, DocXVar.xDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("cy", Convert.ToString(PixelToEMU(prcTarget->bottom, DocXVar.dFactor, DocXVar.yDpi)));
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("a:prstGeom");
@@ -1602,16 +1506,15 @@ internal partial class Module1 {
 				result = 1;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::WriteFloatingImage
+	#region WriteFloatingImage
 
 	internal unsafe static int WriteFloatingImage(DocxVariables DocXVar, tagRECT* prcTarget) {
 		int result;
@@ -1646,20 +1549,20 @@ internal partial class Module1 {
 				DocXVar.MainPartWriter.WriteStartElement("wp:positionH");
 				DocXVar.MainPartWriter.WriteAttributeString("relativeFrom", "page");
 				DocXVar.MainPartWriter.WriteStartElement("wp:posOffset");
-				// The horizontal and vertical offsets are page-relative EMU taken from offsets 0
-				// and 4 of the target rectangle.
-				DocXVar.MainPartWriter.WriteString(Convert.ToString(PixelToEMU(*(int*)prcTarget, DocXVar.dFactor, DocXVar.xDpi)));
+				// The horizontal and vertical offsets are page-relative EMU taken from the left and
+				// top of the target rectangle.
+				DocXVar.MainPartWriter.WriteString(Convert.ToString(PixelToEMU(prcTarget->left, DocXVar.dFactor, DocXVar.xDpi)));
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("wp:positionV");
 				DocXVar.MainPartWriter.WriteAttributeString("relativeFrom", "page");
 				DocXVar.MainPartWriter.WriteStartElement("wp:posOffset");
-				DocXVar.MainPartWriter.WriteString(Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 4), DocXVar.dFactor, DocXVar.yDpi)));
+				DocXVar.MainPartWriter.WriteString(Convert.ToString(PixelToEMU(prcTarget->top, DocXVar.dFactor, DocXVar.yDpi)));
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("wp:extent");
-				DocXVar.MainPartWriter.WriteAttributeString("cx", Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 8), DocXVar.dFactor, DocXVar.xDpi)));
-				DocXVar.MainPartWriter.WriteAttributeString("cy", Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 12), DocXVar.dFactor, DocXVar.yDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("cx", Convert.ToString(PixelToEMU(prcTarget->right, DocXVar.dFactor, DocXVar.xDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("cy", Convert.ToString(PixelToEMU(prcTarget->bottom, DocXVar.dFactor, DocXVar.yDpi)));
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("wp:effectExtent");
 				DocXVar.MainPartWriter.WriteAttributeString("l", "19050");
@@ -1709,8 +1612,8 @@ internal partial class Module1 {
 				DocXVar.MainPartWriter.WriteAttributeString("y", "0");
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("a:ext");
-				DocXVar.MainPartWriter.WriteAttributeString("cx", Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 8), DocXVar.dFactor, DocXVar.xDpi)));
-				DocXVar.MainPartWriter.WriteAttributeString("cy", Convert.ToString(PixelToEMU(*(int*)((byte*)prcTarget + 12), DocXVar.dFactor, DocXVar.yDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("cx", Convert.ToString(PixelToEMU(prcTarget->right, DocXVar.dFactor, DocXVar.xDpi)));
+				DocXVar.MainPartWriter.WriteAttributeString("cy", Convert.ToString(PixelToEMU(prcTarget->bottom, DocXVar.dFactor, DocXVar.yDpi)));
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteEndElement();
 				DocXVar.MainPartWriter.WriteStartElement("a:prstGeom");
@@ -1725,16 +1628,15 @@ internal partial class Module1 {
 				result = 1;
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::WritePenStyle
+	#region WritePenStyle
 
 	internal unsafe static int WritePenStyle(DocxVariables DocXVar, tagLOGPEN* pPen) {
 		int result;
@@ -1750,17 +1652,17 @@ internal partial class Module1 {
 			// Pen styles 0 to 4 map to solid, shortdash, shortdot, shortdashdot and
 			// shortdashdotdot. Style 5 turns the stroke off, and any other value falls back to
 			// solid.
-			if (*(int*)pPen != 0)
+			if (pPen->lopnStyle != 0)
 			{
-				if (*(int*)pPen != 1)
+				if (pPen->lopnStyle != 1)
 				{
-					if (*(int*)pPen != 2)
+					if (pPen->lopnStyle != 2)
 					{
-						if (*(int*)pPen != 3)
+						if (pPen->lopnStyle != 3)
 						{
-							if (*(int*)pPen != 4)
+							if (pPen->lopnStyle != 4)
 							{
-								if (*(int*)pPen != 5)
+								if (pPen->lopnStyle != 5)
 								{
 									DocXVar.MainPartWriter.WriteAttributeString("dashstyle", "solid");
 								}
@@ -1795,16 +1697,15 @@ internal partial class Module1 {
 			}
 			DocXVar.MainPartWriter.WriteEndElement();
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::WriteBrushStyle
+	#region WriteBrushStyle
 
 	internal unsafe static int WriteBrushStyle(DocxVariables DocXVar, tagLOGBRUSH* pBrush) {
 		int result;
@@ -1817,20 +1718,20 @@ internal partial class Module1 {
 			}
 			// Brush style 1 writes no v:fill element at all, although the caller has already
 			// written filled="true" for any non-null brush.
-			if (*(int*)pBrush == 1)
+			if (pBrush->lbStyle == 1)
 			{
 				return result;
 			}
 			DocXVar.MainPartWriter.WriteStartElement("v:fill");
-			// The brush colour at offset 4 stores red in the low byte, as the pen colours do, and
+			// The brush colour stores red in the low byte, as the pen colours do, and
 			// is swapped the same way for the hex string.
-			string color = "#" + ToHexString((int)((byte)(*(int*)((byte*)pBrush + 4) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pBrush + 4)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pBrush + 4) & 255) << 16));
+			string color = "#" + ToHexString((int)(pBrush->lbColor >> 16 & 255 | (pBrush->lbColor >> 8 & 255) << 8 | (pBrush->lbColor & 255) << 16));
 			// Style 0 and every style other than 1 and 2 give a solid fill. Style 2 gives a
-			// pattern fill, and the hatch index at offset 8 is handed to WriteHatchStyle.
-			uint num = (uint)(*(int*)pBrush);
-			if (num != 0U)
+			// pattern fill, and the brush's hatch index is handed to WriteHatchStyle.
+			uint brushStyle = pBrush->lbStyle;
+			if (brushStyle != 0U)
 			{
-				if (num != 2U)
+				if (brushStyle != 2U)
 				{
 					DocXVar.MainPartWriter.WriteAttributeString("type", "solid");
 					DocXVar.MainPartWriter.WriteAttributeString("color", color);
@@ -1849,16 +1750,15 @@ internal partial class Module1 {
 			}
 			DocXVar.MainPartWriter.WriteEndElement();
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::WriteHatchStyle
+	#region WriteHatchStyle
 
 	/// <summary>
 	/// A hatched fill is a pattern image: an 8x8 bitmap of the hatch whose black pixels take the
@@ -1867,7 +1767,7 @@ internal partial class Module1 {
 	/// bitmap is added to the package once, and its image id kept in arrHatchIds.
 	/// </summary>
 	internal unsafe static int WriteHatchStyle(DocxVariables DocXVar, tagLOGBRUSH* pBrush) {
-		uint uHatch = (uint)(*(int*)((byte*)pBrush + 8));
+		uint uHatch = (uint)pBrush->lbHatch.ToUInt64();
 		if (uHatch > 5U)
 		{
 			uHatch = 0U;
@@ -1916,10 +1816,10 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::WriteEllipse
+	#region WriteEllipse
 
 	internal unsafe static int WriteEllipse(DocxVariables DocXVar, tagPOINT* pCenter, uint uXRadius, uint uYRadius, tagLOGPEN* pPen, tagLOGBRUSH* pBrush) {
-		string[] array = null;
+		string[] styleParts = null;
 		int result;
 		try
 		{
@@ -1932,41 +1832,40 @@ internal partial class Module1 {
 			{
 				// The bounding box is the centre minus the radii, with sides of twice each radius.
 				// Zero radii return -13 before anything is written.
-				int num = *(int*)pCenter - (int)uXRadius;
-				int num2 = *(int*)((byte*)pCenter + 4) - (int)uYRadius;
-				int num3 = (int)uXRadius * 2;
-				int num4 = (int)uYRadius * 2;
-				array = new string[11];
-				array[0] = "position:absolute;margin-left:";
-				array[1] = Convert.ToString(PixelsToPoints((float)num, DocXVar.dFactor, DocXVar.xDpi));
-				array[2] = "pt;margin-top:";
-				array[3] = Convert.ToString(PixelsToPoints((float)num2, DocXVar.dFactor, DocXVar.yDpi));
-				array[4] = "pt;width:";
-				array[5] = Convert.ToString(PixelsToPoints((float)num3, DocXVar.dFactor, DocXVar.xDpi));
-				array[6] = "pt;height:";
-				array[7] = Convert.ToString(PixelsToPoints((float)num4, DocXVar.dFactor, DocXVar.yDpi));
-				array[8] = "pt;z-index:";
+				int left = pCenter->x - (int)uXRadius;
+				int top = pCenter->y - (int)uYRadius;
+				int width = (int)uXRadius * 2;
+				int height = (int)uYRadius * 2;
+				styleParts = new string[11];
+				styleParts[0] = "position:absolute;margin-left:";
+				styleParts[1] = Convert.ToString(PixelsToPoints(left, DocXVar.dFactor, DocXVar.xDpi));
+				styleParts[2] = "pt;margin-top:";
+				styleParts[3] = Convert.ToString(PixelsToPoints(top, DocXVar.dFactor, DocXVar.yDpi));
+				styleParts[4] = "pt;width:";
+				styleParts[5] = Convert.ToString(PixelsToPoints(width, DocXVar.dFactor, DocXVar.xDpi));
+				styleParts[6] = "pt;height:";
+				styleParts[7] = Convert.ToString(PixelsToPoints(height, DocXVar.dFactor, DocXVar.yDpi));
+				styleParts[8] = "pt;z-index:";
 				DocXVar.iObjectId++;
-				array[9] = Convert.ToString(DocXVar.iObjectId);
-				array[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
-				string text = string.Concat(array);
+				styleParts[9] = Convert.ToString(DocXVar.iObjectId);
+				styleParts[10] = ";mso-position-horizontal-relative:page;mso-position-vertical-relative:page";
+				string style = string.Concat(styleParts);
 				BeginPicture(DocXVar);
 				DocXVar.MainPartWriter.WriteStartElement("v:oval");
-				DocXVar.MainPartWriter.WriteAttributeString("style", text);
+				DocXVar.MainPartWriter.WriteAttributeString("style", style);
 				if (pPen != null)
 				{
-					int num5;
-					if (*(int*)((byte*)pPen + 4) > *(int*)((byte*)pPen + 8))
+					int penWidth;
+					if (pPen->lopnWidth.x > pPen->lopnWidth.y)
 					{
-						num5 = *(int*)((byte*)pPen + 4);
+						penWidth = pPen->lopnWidth.x;
 					}
 					else
 					{
-						num5 = *(int*)((byte*)pPen + 8);
+						penWidth = pPen->lopnWidth.y;
 					}
-					int num6 = num5;
-					DocXVar.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)((byte)(*(int*)((byte*)pPen + 12) >> 16 & 255) | (byte)((ushort)(*(int*)((byte*)pPen + 12)) >> 8 & 255) << 8 | (byte)(*(int*)((byte*)pPen + 12) & 255) << 16)));
-					DocXVar.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints((float)num6, DocXVar.dFactor, DocXVar.xDpi)) + "pt");
+					DocXVar.MainPartWriter.WriteAttributeString("strokecolor", "#" + ToHexString((int)(pPen->lopnColor >> 16 & 255 | (pPen->lopnColor >> 8 & 255) << 8 | (pPen->lopnColor & 255) << 16)));
+					DocXVar.MainPartWriter.WriteAttributeString("strokeweight", Convert.ToString(PixelsToPoints(penWidth, DocXVar.dFactor, DocXVar.xDpi)) + "pt");
 				}
 				if (pBrush != null)
 				{
@@ -1982,16 +1881,15 @@ internal partial class Module1 {
 				EndPicture(DocXVar);
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::InitializeThemePart
+	#region InitializeThemePart
 
 	/// <summary>
 	/// WriteRaw bypasses escaping and nesting checks, so every fragment must stay well-formed and
@@ -2281,16 +2179,15 @@ internal partial class Module1 {
 				ThemePartWriter.WriteRaw("<a:extraClrSchemeLst/>");
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			Exception exception = ex;
 			result = 0;
 		}
 		return result;
 	}
 	#endregion
 
-	#region <Module1>::GetHighlightColor
+	#region GetHighlightColor
 
 	/// <summary>
 	/// The input is read as 0xRRGGBB, so 16711680 (0xFF0000) is red. Only exact matches to the
@@ -2356,7 +2253,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::GetHatchId
+	#region GetHatchId
 
 	/// <summary>
 	/// Hatch styles 0 to 5 select the matching entry of the six-element arrHatchIds array. Any
@@ -2411,35 +2308,35 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::FixStartAndSweepAngles
+	#region FixStartAndSweepAngles
 
 	/// <summary>
 	/// A negative sweep is turned around, so the arc is described from its other end with a
 	/// positive sweep. A start of 30 with a sweep of -90 becomes start 300 and sweep 90.
 	/// </summary>
 	internal static unsafe void FixStartAndSweepAngles(double* pdStart, double* pdSweep) {
-		double num = *pdStart;
-		double num2 = *pdSweep;
+		double start = *pdStart;
+		double sweep = *pdSweep;
 		while (*pdStart > 360.0)
 		{
 			*pdStart -= 360.0;
 		}
 		if (*pdSweep < 0.0)
 		{
-			num = *pdStart + *pdSweep;
-			num2 = -1.0 * *pdSweep;
+			start = *pdStart + *pdSweep;
+			sweep = -1.0 * *pdSweep;
 		}
 		// The start written back is raised in steps of 360 until it is not negative.
-		while (num < 0.0)
+		while (start < 0.0)
 		{
-			num += 360.0;
+			start += 360.0;
 		}
-		*pdStart = num;
-		*pdSweep = num2;
+		*pdStart = start;
+		*pdSweep = sweep;
 	}
 	#endregion
 
-	#region <Module1>::FixStartAndEndAngles
+	#region FixStartAndEndAngles
 
 	/// <summary>
 	/// The start ends in [0, 360) and the end in (0, 360]. An end of 0 becomes 360, so a sweep
@@ -2465,135 +2362,127 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::PixelsToTwips
+	#region PixelsToTwips
 
 	/// <summary>
 	/// There are 1440 twips per inch. 300 px at 300 dpi with factor 1 gives 1440.
 	/// </summary>
 	internal static float PixelsToTwips(float pixels, double factor, int dpi) {
-		float result = (float)(pixels * 72.0 * 20.0 * factor / (float)dpi);
-		return result;
+		return (float)(pixels * 72.0 * 20.0 * factor / (float)dpi);
 	}
 	#endregion
 
-	#region <Module1>::TwipsToPixels
+	#region TwipsToPixels
 
 	/// <summary>
 	/// This is the inverse of PixelsToTwips: 1440 twips at 300 dpi with factor 1 gives 300 px.
 	/// </summary>
 	internal static float TwipsToPixels(float twips, double factor, int dpi) {
-		float result = (float)(twips / 20.0 * (float)dpi * factor / 72.0);
-		return result;
+		return (float)(twips / 20.0 * (float)dpi * factor / 72.0);
 	}
 	#endregion
 
-	#region <Module1>::PixelsToPoints
+	#region PixelsToPoints
 
 	/// <summary>
 	/// There are 72 points per inch. 150 px at 300 dpi gives 36 pt.
 	/// </summary>
 	internal static float PixelsToPoints(float pixels, double factor, int dpi) {
-		float result = (float)(pixels * 72.0 * factor / (float)dpi);
-		return result;
+		return (float)(pixels * 72.0 * factor / (float)dpi);
 	}
 	#endregion
 
-	#region <Module1>::PixelToEMU
+	#region PixelToEMU
 
 	/// <summary>
 	/// There are 914400 EMU per inch. The result is truncated toward zero, so 1 px at 300 dpi gives
 	/// 3048.
 	/// </summary>
 	internal static int PixelToEMU(float pixel, double factor, int dpi) {
-		int result = (int)(pixel * 914400.0 * factor / (float)dpi);
-		return result;
+		return (int)(pixel * 914400.0 * factor / (float)dpi);
 	}
 	#endregion
 
-	#region <Module1>::MultiplyBy2
+	#region MultiplyBy2
 
-	internal static float MultiplyBy2(float num) {
-		float result = (float)(num * 2.0);
-		return result;
+	internal static float MultiplyBy2(float value) {
+		return (float)(value * 2.0);
 	}
 	#endregion
 
-	#region <Module1>::ToHexString
+	#region ToHexString
 
 	/// <summary>
 	/// The output is lowercase hex, left-padded with zeros to at least six digits, so 255 gives
 	/// "0000ff". Zero or negative input skips the loop and yields "000000". Values above 0xFFFFFF
 	/// give more than six digits.
 	/// </summary>
-	internal static string ToHexString(int num) {
-		string text = null;
-		int num2;
-		string text2 = null;
-		string result;
-		text = "";
-		while (num > 0)
+	internal static string ToHexString(int value) {
+		string hex = "";
+		int letterIndex;
+		string digit = null;
+		while (value > 0)
 		{
-			text2 = Convert.ToString(num % 16);
-			if (num % 16 < 10)
+			digit = Convert.ToString(value % 16);
+			if (value % 16 < 10)
 			{
-				text = text2 + text;
+				hex = digit + hex;
 			}
 			else
 			{
-				num2 = num % 16;
-				num2 -= 10;
-				if (num2 != 0)
+				letterIndex = value % 16;
+				letterIndex -= 10;
+				if (letterIndex != 0)
 				{
-					if (num2 != 1)
+					if (letterIndex != 1)
 					{
-						if (num2 != 2)
+						if (letterIndex != 2)
 						{
-							if (num2 != 3)
+							if (letterIndex != 3)
 							{
-								if (num2 != 4)
+								if (letterIndex != 4)
 								{
-									if (num2 == 5)
+									if (letterIndex == 5)
 									{
-										text = "f" + text;
+										hex = "f" + hex;
 									}
 								}
 								else
 								{
-									text = "e" + text;
+									hex = "e" + hex;
 								}
 							}
 							else
 							{
-								text = "d" + text;
+								hex = "d" + hex;
 							}
 						}
 						else
 						{
-							text = "c" + text;
+							hex = "c" + hex;
 						}
 					}
 					else
 					{
-						text = "b" + text;
+						hex = "b" + hex;
 					}
 				}
 				else
 				{
-					text = "a" + text;
+					hex = "a" + hex;
 				}
 			}
-			num /= 16;
+			value /= 16;
 		}
-		while (text.Length < 6)
+		while (hex.Length < 6)
 		{
-			text = "0" + text;
+			hex = "0" + hex;
 		}
-		result = text;
-		return result;
+		return hex;
 	}
 	#endregion
 
-	#region <Module1>::ConvertAngle
+	#region ConvertAngle
 
 	/// <summary>
 	/// Angles above 360 are truncated to an integer before the modulo, so 450.5 becomes 90, and
@@ -2601,12 +2490,12 @@ internal partial class Module1 {
 	/// -360 to 360 are left unchanged.
 	/// </summary>
 	internal static unsafe void ConvertAngle(double* pAngle) {
-		double num = *pAngle;
-		if (num > 360.0)
+		double angle = *pAngle;
+		if (angle > 360.0)
 		{
 			*pAngle = (double)((int)(*pAngle) % 360);
 		}
-		else if (num < -360.0)
+		else if (angle < -360.0)
 		{
 			*pAngle = (double)((int)(*pAngle) % 360);
 			*pAngle += 360.0;
@@ -2614,7 +2503,7 @@ internal partial class Module1 {
 	}
 	#endregion
 
-	#region <Module1>::MemoryCopy
+	#region MemoryCopy
 
 	internal unsafe static void MemoryCopy(sbyte* dest, sbyte* src, uint count) {
 		L_MemoryCopy(dest, src, count);

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// The Windows structures that native callers hand in. Module1 reads them by byte offset, so
+/// The Windows structures that native callers hand in. Module1 reads them through pointers, so
 /// the field order and sizes must stay as Windows lays them out.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
