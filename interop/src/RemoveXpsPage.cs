@@ -25,32 +25,31 @@ public class RemoveXpsPage
     {
         Package content = null;
         XpsDocument xpsDocument = null;
-        IXpsFixedDocumentSequenceReader fixedDocumentSequenceReader1 = null;
+        IXpsFixedDocumentSequenceReader fixedDocumentSequenceReader = null;
         IXpsFixedDocumentReader fixedDocumentReader = null;
-        MemoryStream memoryStream1 = null;
-        XmlTextWriter w = null;
+        MemoryStream memoryStream = null;
+        XmlTextWriter writer = null;
         IXpsFixedPageReader page = null;
-        byte[] zz = null;
+        byte[] documentBytes = null;
 
-        PackagePart part1 = null;
-        Stream s2 = null;
+        PackagePart documentPart = null;
+        Stream partStream = null;
         
         m_succeeded = false;
         try
         {
             content = Package.Open(m_FileName, FileMode.Open, FileAccess.ReadWrite);
             xpsDocument = new XpsDocument(content);
-            fixedDocumentSequenceReader1 = xpsDocument.FixedDocumentSequenceReader;
+            fixedDocumentSequenceReader = xpsDocument.FixedDocumentSequenceReader;
 
-            int i1 = fixedDocumentSequenceReader1.FixedDocuments.Count;
             // Only the first document is changed; a page number in any later document is never
             // removed.
-            fixedDocumentReader = fixedDocumentSequenceReader1.FixedDocuments[0];
+            fixedDocumentReader = fixedDocumentSequenceReader.FixedDocuments[0];
 
-            memoryStream1 = new MemoryStream();
-            w = new XmlTextWriter(memoryStream1, System.Text.Encoding.UTF8);
-            w.WriteStartDocument();
-            w.WriteStartElement("FixedDocument", "http://schemas.microsoft.com/xps/2005/06");
+            memoryStream = new MemoryStream();
+            writer = new XmlTextWriter(memoryStream, System.Text.Encoding.UTF8);
+            writer.WriteStartDocument();
+            writer.WriteStartElement("FixedDocument", "http://schemas.microsoft.com/xps/2005/06");
             for (int i = 0; i < fixedDocumentReader.FixedPages.Count; i++)
             {
                 page = (IXpsFixedPageReader)fixedDocumentReader.FixedPages[i];
@@ -66,23 +65,23 @@ public class RemoveXpsPage
                 {
                     // Remaining pages keep their order and part URIs; anything else the old
                     // document part held is not copied.
-                    w.WriteStartElement("PageContent");
-                    w.WriteAttributeString("Source", page.Uri.ToString());
-                    w.WriteEndElement();
+                    writer.WriteStartElement("PageContent");
+                    writer.WriteAttributeString("Source", page.Uri.ToString());
+                    writer.WriteEndElement();
                 }
             }
-            w.WriteEndElement();
-            w.WriteEndDocument();
-            w.Flush();
-            w.Close();
+            writer.WriteEndElement();
+            writer.WriteEndDocument();
+            writer.Flush();
+            writer.Close();
 
-            zz = memoryStream1.ToArray();
+            documentBytes = memoryStream.ToArray();
 
-            part1 = content.GetPart(fixedDocumentReader.Uri);
+            documentPart = content.GetPart(fixedDocumentReader.Uri);
             // FileMode.Create truncates the old document part before the new list is written.
-            s2 = part1.GetStream(FileMode.Create);
-            s2.Write(zz, 0, zz.Length);
-            s2.Close();
+            partStream = documentPart.GetStream(FileMode.Create);
+            partStream.Write(documentBytes, 0, documentBytes.Length);
+            partStream.Close();
             content.Close();
             m_succeeded = true;
         }//try

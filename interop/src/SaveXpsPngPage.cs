@@ -11,8 +11,7 @@ using System.Windows.Documents;
 using System.Windows.Documents.Serialization;
 
 /// <summary>
-/// This test case creates an XPS file with the images
-/// imported. 
+/// Creates an XPS file of one page that shows an image.
 /// </summary>
 
 public class SaveXpsPngPage

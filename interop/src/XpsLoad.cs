@@ -31,7 +31,7 @@ public class XpsLoad
         m_succeeded = false;
         try
         {
-            FixedPage fp = null;
+            FixedPage fixedPage = null;
 
             double width=0;
             double height=0;
@@ -43,25 +43,25 @@ public class XpsLoad
             int i = 0;
             foreach (DocumentReference docRef in docSeq.References)
             {
-                FixedDocument doc1 = docRef.GetDocument(false);
+                FixedDocument fixedDocument = docRef.GetDocument(false);
                 
-                foreach (var pageContent in doc1.Pages)
+                foreach (var pageContent in fixedDocument.Pages)
                 {
                     i = i + 1;
                     // A page number below 1 or past the last page matches nothing, and no PNG is
                     // written.
                     if (i == m_pageNumber)
                     {
-                        fp = pageContent.GetPageRoot(false);
-                        width = fp.Width;
-                        height = fp.Height;
+                        fixedPage = pageContent.GetPageRoot(false);
+                        width = fixedPage.Width;
+                        height = fixedPage.Height;
 
                         Rect r = new Rect();
                         r.Height = height;
                         r.Width = width;
                         // The page must be arranged before rendering, or it has no layout and
                         // renders blank.
-                        fp.Arrange(r);
+                        fixedPage.Arrange(r);
                         
                         PixelFormat format = default(PixelFormat);
                         RenderTargetBitmap renderTargetBitmap;
@@ -74,7 +74,7 @@ public class XpsLoad
                                      96 * m_XResFactor,
                                      96 * m_YResFactor, format);
 
-                        renderTargetBitmap.Render(fp);
+                        renderTargetBitmap.Render(fixedPage);
                         {//scoping
                             PngBitmapEncoder pngEncoder = new PngBitmapEncoder();
                             pngEncoder.Frames.Add(BitmapFrame.Create((BitmapSource)renderTargetBitmap));

@@ -11,8 +11,7 @@ using System.Xml;
 
 
 /// <summary>
-/// This test case creates an XPS file with the images
-/// imported. 
+/// Creates an XPS file of one page that shows a JPEG image.
 /// </summary>
 
 public class XpsSaveJpgPage
