@@ -534,20 +534,20 @@ namespace DSS
         /// <summary>
         /// 切换到其他子控件时toggle button要切换
         /// </summary>
-        /// <param name="b"></param>
+        /// <param name="button"></param>
         #region Overview UI 相关的处理
-        void ToggleSelectedButton(ToggleButton b)
+        void ToggleSelectedButton(ToggleButton button)
         {
             // On the first selection there is no previous button, and the caller sets
             // _selectedTabItem itself.
             if (_selectedTabItem != null)
             {
-                ToggleButton temp = _selectedTabItem;
+                ToggleButton previousButton = _selectedTabItem;
                 // The new button must become the selection before the old one is unchecked.
                 // OnTabItemUnchecked re-checks any button that is still the selection, so
                 // reversing these two lines would leave the old tab checked.
-                _selectedTabItem = b;
-                temp.IsChecked = false;
+                _selectedTabItem = button;
+                previousButton.IsChecked = false;
             }
         }
         #region TabItem Event
