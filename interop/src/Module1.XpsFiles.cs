@@ -317,24 +317,24 @@ internal partial class Module1
 	internal static unsafe void FreeMessageHandle(MessageHolder* holder)
 	{
 		System.IntPtr intPtr = *(System.IntPtr*)holder;
-		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
+		System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
 		// The slot is zeroed after Free so that a stale handle value is not left in holder.
-		gCHandle.Free();
+		handle.Free();
 		*(System.IntPtr*)holder = System.IntPtr.Zero;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe MessageHolder* SetMessage(MessageHolder* holder, string message)
 	{
 		System.IntPtr intPtr = *(System.IntPtr*)holder;
-		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
-		gCHandle.Target = message;
+		System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
+		handle.Target = message;
 		return holder;
 	}
 	internal static unsafe string GetMessage(MessageHolder* holder)
 	{
 		System.IntPtr intPtr = *(System.IntPtr*)holder;
-		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
-		return (string)gCHandle.Target;
+		System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)intPtr;
+		return (string)handle.Target;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static unsafe System.ValueType GetLockHandle()
@@ -488,13 +488,10 @@ internal partial class Module1
 	{
 		System.Threading.Thread thdXpsParse = null;
 
-		XpsLoad info = null;
 		System.Threading.ThreadStart threadStart = null;
 
 		int result;
 		try {
-			info = new XpsLoad();
-
 			XpsLoad.m_pszTempFileName = new string(pszTempFileName); // native code garanties a zero terminated string
 			XpsLoad.m_pszFile = new string(pszFile); // native code garanties a zero terminated string
 			XpsLoad.m_XResFactor = xResFactor;
@@ -553,13 +550,10 @@ internal partial class Module1
 	{
 		System.Threading.Thread thdXpsSaveJpg = null;
 
-		XpsSaveJpgPage info = null;
 		System.Threading.ThreadStart threadStart = null;
 
 		int result;
 		try {
-			info = new XpsSaveJpgPage();
-
 			XpsSaveJpgPage.m_fileName = new string(pszFile);
 			XpsSaveJpgPage.m_imageFile = new string(pszImageFile);
 			XpsSaveJpgPage.m_imageWidth = imageWidth;
@@ -592,13 +586,10 @@ internal partial class Module1
 	{
 		System.Threading.Thread thdSaveXpsPngPage = null;
 
-		SaveXpsPngPage info = null;
 		System.Threading.ThreadStart threadStart = null;
 
 		int result;
 		try {
-			info = new SaveXpsPngPage();
-
 			SaveXpsPngPage.m_fileName = new string(pszFile);
 			SaveXpsPngPage.m_imageFile = new string(pszImageFile);
 			SaveXpsPngPage.m_imageWidth = imageWidth;
@@ -634,13 +625,10 @@ internal partial class Module1
 	{
 		System.Threading.Thread thdRemoveXPSPage = null;
 
-		RemoveXpsPage info = null;
 		System.Threading.ThreadStart threadStart = null;
 
 		int result;
 		try {
-			info = new RemoveXpsPage();
-
 			RemoveXpsPage.m_FileName = new string(pszFile);
 			RemoveXpsPage.m_pageToRemove = pageToRemove;
 
@@ -667,13 +655,10 @@ internal partial class Module1
 	{
 		System.Threading.Thread thdCreateXPSpages = null;
 
-		CreateXPSpages info = null;
 		System.Threading.ThreadStart threadStart = null;
 
 		int result;
 		try {
-			info = new CreateXPSpages();
-
 			// Raw native pointers are stored as they are, so the caller's strings must stay valid
 			// until Join returns.
 			CreateXPSpages.m_targetDocument = targetDocument;
@@ -728,7 +713,7 @@ internal partial class Module1
 		return result;
 	}
 
-	static internal int AddXpsFixedPage(System.Windows.Documents.FixedPage fixedPage, System.Windows.Documents.Serialization.SerializerWriterCollator vxpsd)
+	static internal int AddXpsFixedPage(System.Windows.Documents.FixedPage fixedPage, System.Windows.Documents.Serialization.SerializerWriterCollator collator)
 	{
 		System.Windows.Media.ContainerVisual container = null;
 		System.Printing.PrintTicket pt = null;
@@ -743,7 +728,7 @@ internal partial class Module1
 			// original dimensions.
 			pt.PageMediaSize = new System.Printing.PageMediaSize(fixedPage.Width, fixedPage.Height);
 
-			vxpsd.Write(container, pt);
+			collator.Write(container, pt);
 
 		} catch (System.Exception) {
 			result = -5;
@@ -762,13 +747,10 @@ internal partial class Module1
 	{
 		System.Threading.Thread thdAppendXPSpages = null;
 
-		AppendXpsPage info = null;
 		System.Threading.ThreadStart threadStart = null;
 
 		int result;
 		try {
-			info = new AppendXpsPage();
-
 			AppendXpsPage.m_targetDocument = targetDocument;
 			AppendXpsPage.m_leadDocument = leadDocument;
 			AppendXpsPage.m_sourceDocument = sourceDocument;
@@ -837,7 +819,7 @@ internal partial class Module1
 	/// placed at pageNumber (1-based) among them; a page number past the original's last page
 	/// puts the lead pages at the end. Stops at the first page that fails and returns its code.
 	/// </summary>
-	internal static unsafe int AddXPSDocument(char* leadDocument, char* origDocument, int pageNumber, System.Windows.Documents.Serialization.SerializerWriterCollator vxpsd)
+	internal static unsafe int AddXPSDocument(char* leadDocument, char* origDocument, int pageNumber, System.Windows.Documents.Serialization.SerializerWriterCollator collator)
 	{
 		System.Windows.Xps.Packaging.XpsDocument leadDoc = new System.Windows.Xps.Packaging.XpsDocument(new string(leadDocument), System.IO.FileAccess.Read);
 		System.Windows.Xps.Packaging.XpsDocument origDoc = new System.Windows.Xps.Packaging.XpsDocument(new string(origDocument), System.IO.FileAccess.Read);
@@ -850,7 +832,7 @@ internal partial class Module1
 			foreach (System.Windows.Documents.PageContent pageContent in pages) {
 				int result = GetXpsFixedPage(ref fixedPage, pageContent);
 				if (result == 1) {
-					result = AddXpsFixedPage(fixedPage, vxpsd);
+					result = AddXpsFixedPage(fixedPage, collator);
 				}
 				if (result != 1) {
 					return result;
